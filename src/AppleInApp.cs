@@ -1,0 +1,14 @@
+using EasyJSON;
+using AvoEx;
+
+/// <summary>
+/// Holds no state or behaviour yet.
+/// </summary>
+public class AppleInApp
+{
+	public AppleInApp()
+	{
+	}
+	
+
+}
