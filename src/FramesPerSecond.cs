@@ -9,11 +9,18 @@ public class FramesPerSecond : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		fpsRect = new Rect(10, 10, 100, 20);
+		style = new GUIStyle();
 	}
 	
 	// Update is called once per frame
 	void Update()
 	{
+		// A frame of no time (paused) keeps the last rate.
+		if (Time.deltaTime > 0f)
+		{
+			fps = 1.0f / Time.deltaTime;
+		}
 	}
 
 	/// <summary>
@@ -21,5 +28,6 @@ public class FramesPerSecond : MonoBehaviour
 	/// </summary>
 	void OnGUI()
 	{
+		GUI.Label(fpsRect, string.Format("{0:0} FPS", fps), style);
 	}
 }

@@ -1809,12 +1809,14 @@ public class GameManager : MonoBehaviour
             objWord1.GetComponent<UILabel>().color = new Color(1, 1, 1);
             objWord2.GetComponent<UILabel>().color = new Color(1, 1, 1);
             objWord1.GetComponent<BoxCollider2D>().enabled = true;
+            objWord2.GetComponent<BoxCollider2D>().enabled = true;
         }
         else
         {
             objWord1.GetComponent<UILabel>().color = new Color(83.0f / 255.0f, 83.0f / 255.0f, 83.0f / 255.0f);
             objWord2.GetComponent<UILabel>().color = new Color(83.0f / 255.0f, 83.0f / 255.0f, 83.0f / 255.0f);
             objWord1.GetComponent<BoxCollider2D>().enabled = false;
+            objWord2.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
 

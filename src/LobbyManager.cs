@@ -158,7 +158,7 @@ public class LobbyManager : MonoBehaviour {
 				// codes.
 				if (!myuri.Scheme.Equals ("mockurl")) {
 					string promoStr = string.Empty;
-					promoStr = System.Net.HttpUtility.ParseQueryString (myuri.Query).Get ("promoCode");
+					promoStr = System.Web.HttpUtility.ParseQueryString (myuri.Query).Get ("promoCode") ?? string.Empty;
 
 					bool isExist = false;
 

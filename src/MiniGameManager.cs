@@ -333,11 +333,10 @@ public class MiniGameManager : MonoBehaviour {
     {
         if (selectedChip != 0)
         {
-            if (Utils.ConvertChipsStringToUlong(GameManager.myBalance) >= (bettedTie + bettedBanker + bettedPlayer + selectedChip))
+            if (Utils.ConvertChipsStringToUlong(GameManager.myBalance) >= (bettedTie + bettedBanker + selectedChip))
             {
 
-                // Dropping the player bet frees its amount again; the affordability check above
-                // still counted it.
+                // Dropping the player bet frees its amount again, so the check above leaves it out.
                 labelPlayer.text = Localization.Get("MiniGame_Text_Player");
                 bettedPlayer = 0;
 
@@ -368,7 +367,7 @@ public class MiniGameManager : MonoBehaviour {
     public void OnClickPlayer()
     {
         if (selectedChip != 0) {
-            if (Utils.ConvertChipsStringToUlong(GameManager.myBalance) >= (bettedTie + bettedBanker + bettedPlayer + selectedChip)) {
+            if (Utils.ConvertChipsStringToUlong(GameManager.myBalance) >= (bettedTie + bettedPlayer + selectedChip)) {
                 labelBanker.text = Localization.Get("MiniGame_Text_Banker");
                 bettedBanker = 0;
                 bettedPlayer += selectedChip;

@@ -39,8 +39,7 @@ public class PopupEmoticon : MonoBehaviour {
 	public void OnClickChat(UILabel labelChat)
     {
 		JsonObject obj1 = new JsonObject();
-        // Chat sends accessToken as src, while emoticons send userId.
-        obj1.Add("src", Config.USER.accessToken);
+        obj1.Add("src", Config.USER.userId);
         obj1.Add("type", "C");
 		obj1.Add("msg", labelChat.text);
 		

@@ -62,7 +62,7 @@ public class PopupLeaderboard : MonoBehaviour
         PumpJackManager.socket.request(Config.ROUTE_GET_LEADERS, null, (obj) => {
             comm.PumpJackManager.CloseLoading();
 
-            // The server answers "{}" when there is no ranking data; leaderboardInfo is then null.
+            // The server answers "{}" when there is no ranking data; leaderboardInfo is then empty.
             if (!obj.Equals("{}"))
             {
                 leaderboardInfo = EasyJSON.Serializer.Deserialize<JsonClass.LeaderboardInfo>(obj);
@@ -73,11 +73,10 @@ public class PopupLeaderboard : MonoBehaviour
             }
             else
             {
-                leaderboardInfo = null;
+                leaderboardInfo = new JsonClass.LeaderboardInfo();
             }
 
-            // Always switches to the daily tab, even when leaderboardInfo was set to null, and
-            // SetDaily reads leaderboardInfo without a null check.
+            // Always switches to the daily tab; an empty leaderboardInfo shows no rows.
             OnClickTabDaily();
         });
     }

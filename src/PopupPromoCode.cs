@@ -43,8 +43,7 @@ public class PopupPromoCode : MonoBehaviour {
 		comm = GetComponent<CommonPopupScript> ();
 		comm.OpenPopup ();
 
-		// The label first holds a localized prompt, which is not empty, so confirming without
-		// typing sends the prompt text as the code.
+		// The label first holds a localized prompt; confirming it untouched sends nothing.
 		labelCode.text = Localization.Get ("Translation_13");
 
 		objGroupInput.SetActive (true);
@@ -60,7 +59,7 @@ public class PopupPromoCode : MonoBehaviour {
 	}
 
 	public void OnClickPromoConfirm () {
-		if (!labelCode.text.Equals (string.Empty)) {
+		if (!labelCode.text.Equals (string.Empty) && !labelCode.text.Equals (Localization.Get ("Translation_13"))) {
 			comm.PumpJackManager.OpenLoading ();
 
 			CheckPromoCode (labelCode.text, true);

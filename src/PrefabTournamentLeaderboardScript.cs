@@ -74,7 +74,7 @@ public class PrefabTournamentLeaderboardScript : MonoBehaviour
 		{
 			objRanker.SetActive(false);
 			objNonRanker.SetActive(true);
-			labelNonRankerGrade.text = grade + "";
+			labelNonRankerGrade.text = (grade + 1) + "";
 		}
 
 		// An unknown or null cityName leaves the medal sprite from the prefab or previous use

@@ -249,7 +249,7 @@ public class PrefabUserScript : MonoBehaviour
 		if (tf)
 		{
 			// leftTime is milliseconds; the slider wants a 0-1 fraction.
-			sliderBettingTimer.value = leftTime / (GameManager.PLAYER_BETTING_TIME * 1000);
+			sliderBettingTimer.value = leftTime / (GameManager.PLAYER_BETTING_TIME * 1000f);
 			textureUserImage.gameObject.SetActive(false);
 		}
 		else
