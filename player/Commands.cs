@@ -157,6 +157,14 @@ public class Commands
         for (int i = 0; i < args.Length; i++)
         {
             values[i] = Argument(target, args[i], ps[i].ParameterType);
+            // A touch on an object whose collider is off reaches nothing.
+            GameObject touched = values[i] as GameObject ?? (values[i] as Component)?.gameObject;
+            BoxCollider2D collider = touched != null ? touched.GetComponent<BoxCollider2D>() : null;
+            if (collider != null && !collider.enabled)
+            {
+                output.WriteLine(touched.name + " takes no touch: its collider is off");
+                return;
+            }
         }
         method.Invoke(target, values);
     }

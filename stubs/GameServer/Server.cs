@@ -111,8 +111,17 @@ namespace GameServer
         // Aborts every socket, as a dropped network would.
         public void DropConnections()
         {
+            // A socket whose request has just ended may already be disposed.
             foreach (WebSocket ws in Sockets())
-                ws.Abort();
+            {
+                try
+                {
+                    ws.Abort();
+                }
+                catch (Exception e) when (e is ObjectDisposedException || e is NullReferenceException)
+                {
+                }
+            }
         }
 
         void Load(string path)
