@@ -22,7 +22,7 @@ public class Commands
         "                              a GameObject/UILabel argument is the object of that name under it\n" +
         "type TEXT                     type TEXT on the open on-screen keyboard and press done\n" +
         "key escape                    press the back key for one frame\n" +
-        "slide Type[#n].field VALUE    set that slider's value, then call Type's OnChange... method\n" +
+        "slide Type[#n].field VALUE    move that slider to VALUE (0-1); the slider tells Type's OnChange... method\n" +
         "push EVENT [JSON]             server push (EVENT: route or Config name, e.g. onUserList or EVT_USERLIST);\n" +
         "                              without JSON the next body of that event in the replies file\n" +
         "wait SECONDS                  run frames for that long\n" +
@@ -207,10 +207,8 @@ public class Commands
         int dot = words[0].LastIndexOf('.');
         Component target = Find(words[0].Substring(0, dot));
         object slider = target.GetType().GetField(words[0].Substring(dot + 1)).GetValue(target);
+        // The slider tells its script's OnChange… method (linked by the scene builder).
         slider.GetType().GetProperty("value").SetValue(slider, float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
-        MethodInfo change = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .First(m => m.Name.StartsWith("OnChange") && m.GetParameters().Length == 0);
-        change.Invoke(target, null);
     }
 
     // "Type" or "Type#n": the (n-th) active and enabled component of that type, in tree order.

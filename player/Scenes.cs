@@ -156,6 +156,8 @@ public static class Scenes
 
     // Never linked: unused, and no seat of its own.
     static readonly string[] Unlinked = { "PopupGiftShop.parentObj" };
+    // The sliders a player moves: the editor links each to its script's OnChange… method.
+    static readonly string[] Moved = { "PopupBuyIn.slider", "PopupGameSelection.slider", "PopupTournaments.sliderBuyIn", "PopupCustomRaiseBarScript.sliderCustomRaise" };
 
     static readonly Assembly game = typeof(PumpJackManager).Assembly;
     static Dictionary<Type, Component> scripts;
@@ -325,6 +327,11 @@ public static class Scenes
                     owner = t.gameObject.GetComponent(ft);
                 }
                 f.SetValue(c, owner ?? Make(c, f.Name, ft, key, typeKey, -1, index));
+            }
+            if (Moved.Contains(typeKey))
+            {
+                MethodInfo change = type.GetMethods().First(m => m.Name.StartsWith("OnChange"));
+                ((UIProgressBar)f.GetValue(c)).onChange.Add(new EventDelegate(() => change.Invoke(c, null)));
             }
         }
     }

@@ -33,11 +33,18 @@ public abstract class GameTest : IDisposable
         PumpJackManager.socket?.disconnect();
         PumpJackManager.socket = null;
         PumpJackManager.afterLoginAction = null;
+        // Reset drops the last lobby without OnDisable: its billing handlers would outlive it.
+        PumpJackManager.googleIAP?.DeleteEvent();
         Config.USER = null;
         Config.SERVER_HOST = null;
+        // The table's statics outlive a scene, as a fresh run's would not.
+        GameManager.IS_FIRST_RAISE = GameManager.IS_ME_BETTED = GameManager.isDealerMenting = false;
         Facebook.Unity.FB.LogOut();
         File.Delete(prefs);
         AvoEx.EncryptPrefs.FilePath = prefs;
+        // A test runs its frames on a pool thread, and the socket and the server need pool threads
+        // too: with the pool's minimum of one a core, replies stalled for half a second at a time.
+        System.Threading.ThreadPool.SetMinThreads(16, 16);
         server = GameServer.Server.Start();
         player = new Commands(server, false, output);
         Console.SetError(errors);

@@ -2,6 +2,7 @@
 // components that hold what they would draw (text, sprite name, color, alpha, gradient, texture, value);
 // nothing is drawn. State is in protected fields, which the engine's Instantiate copies.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -84,6 +85,7 @@ public class UITexture : UIWidget
 public class UIProgressBar : MonoBehaviour
 {
     public int numberOfSteps = 0;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     protected float mValue = 1f;
 
@@ -98,7 +100,16 @@ public class UIProgressBar : MonoBehaviour
             if (numberOfSteps > 1) return (float)Math.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
             return mValue;
         }
-        set { mValue = value < 0f ? 0f : (value > 1f ? 1f : value); }
+        set
+        {
+            // A change of the value (as read) is told to onChange, as a moved bar is.
+            float before = this.value;
+            mValue = value < 0f ? 0f : (value > 1f ? 1f : value);
+            if (this.value != before)
+            {
+                EventDelegate.Execute(onChange);
+            }
+        }
     }
 
     /// <summary>Redraws the bar for its value; there is nothing to redraw.</summary>

@@ -1,0 +1,214 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J42-J47: chat, tips, gifts and likes, the baccarat mini-game, level up, the frame-rate overlay.
+public class TableExtrasTests : GameTest
+{
+    GameManager table;
+
+    // At the table with the user list in (pushed on joining): me (u1001) on seat 0, Alice (u2002)
+    // on 1, Bob (u2003) on 3.
+    void Seated()
+    {
+        SitAtTable();
+        table = Find<GameManager>();
+        WaitUntil(() => Seat(3).userId == "u2003");
+    }
+
+    PrefabUserScript Seat(int i) => table.UserObjList[i];
+
+    [Fact]
+    public void J42_ChatAndEmoticonAreSentAndShowOnTheSendersSeatFor4s()
+    {
+        Seated();
+        Run("tap GameManager.OnClickChat", "type " + new string('a', 29) + "bcd", "wait 0.2",
+            "tap GameManager.OnClickEmoticon", "tap PopupEmoticon.OnClickEmoticon BtnEmoticon3");
+        WaitUntil(() => Sent(Config.ROUTE_RCV_ONCHAT).Count == 2);
+        // Typed text is cut to 30 characters.
+        Assert.Equal(new[] { "u1001 C " + new string('a', 29) + "b", "u1001 E 3" },
+            Sent(Config.ROUTE_RCV_ONCHAT).Select(b => b["src"] + " " + b["type"] + " " + b["msg"]));
+
+        server.Push(Config.EVT_ON_CHAT, "{\"src\":\"u2002\",\"type\":\"C\",\"msg\":\"Nice hand!\"}");
+        server.Push(Config.EVT_ON_CHAT, "{\"src\":\"u2003\",\"type\":\"E\",\"msg\":\"3\"}");
+        WaitUntil(() => Seat(3).objEmoticon.activeSelf);
+        Assert.True(Seat(1).objGroupChat.activeSelf);
+        Assert.Equal("Nice hand!", Seat(1).labelChat.text);
+        Assert.Equal("emoticon_03", Seat(3).spriteEmoticon.spriteName);
+        Transform log = Find<PopupSidePopup>().gridLog.transform;
+        Assert.Equal("Alice : Nice hand!", log.GetChild(log.childCount - 1).GetComponent<PrefabLogScript>().labelWhiteLog.text);
+
+        Run("wait 4");
+        Assert.False(Seat(1).objGroupChat.activeSelf);
+        Assert.False(Seat(3).objEmoticon.activeSelf);
+    }
+
+    // Issue 11, slip 3: a quick word goes out with my userId, so the table's echo shows it on my seat.
+    [Fact]
+    public void J42_QuickWordIsSentWithMyUserIdAndShowsOnMySeat()
+    {
+        Seated();
+        table.objWord1.GetComponent<UILabel>().text = "Good luck!";
+        Run("tap GameManager.OnClickEmoticon", "tap PopupEmoticon.OnClickChat objWord1");
+        WaitUntil(() => Sent(Config.ROUTE_RCV_ONCHAT).Count == 1);
+        var word = Sent(Config.ROUTE_RCV_ONCHAT).Single();
+        Assert.Equal("u1001", (string)word["src"]);
+
+        server.Push(Config.EVT_ON_CHAT, word.ToJsonString());
+        WaitUntil(() => Seat(0).objGroupChat.activeSelf);
+        Assert.Equal("Good luck!", Seat(0).labelChat.text);
+    }
+
+    // Issue 11, slip 6: with chat off both words are grey and neither takes a touch; others' chat
+    // doesn't show, their emoticons still do.
+    [Fact]
+    public void J42_WithChatOffTheWordsAreInertAndChatIsHidden()
+    {
+        AvoEx.EncryptPrefs.SetInt("CHAT", 0);
+        Seated();
+        Run("tap GameManager.OnClickEmoticon", "tap PopupEmoticon.OnClickChat objWord2", "tap PopupEmoticon.OnClickChat objWord1",
+            "tap PopupEmoticon.OnClickEmoticon BtnEmoticon5");
+        Assert.Equal(83f / 255f, table.objWord2.GetComponent<UILabel>().color.r, 3);
+        // Frames go out in order: had a word gone, it would be there before the emoticon.
+        WaitUntil(() => Sent(Config.ROUTE_RCV_ONCHAT).Count > 0);
+        Assert.Equal("E", (string)Sent(Config.ROUTE_RCV_ONCHAT)[0]["type"]);
+
+        server.Push(Config.EVT_ON_CHAT, "{\"src\":\"u2002\",\"type\":\"C\",\"msg\":\"Nice hand!\"}");
+        server.Push(Config.EVT_ON_CHAT, "{\"src\":\"u2003\",\"type\":\"E\",\"msg\":\"12\"}");
+        WaitUntil(() => Seat(3).objEmoticon.activeSelf);
+        Assert.Equal("emoticon_12", Seat(3).spriteEmoticon.spriteName);
+        Assert.False(Seat(1).objGroupChat.activeSelf);
+    }
+
+    [Fact]
+    public void J43_TipTheDealerPaysAndTheDealerThanksTheSender()
+    {
+        Seated();
+        Run("tap GameManager.OnClickDealer", "tap GameManager.OnClickDealer");
+        WaitUntil(() => table.objDealerMent.activeSelf);
+        Assert.Single(Sent(Config.ROUTE_RCV_ONTIP));
+        Assert.Equal("$2,299,000", Find<MiniGameManager>().labelBalance.text);
+        Assert.EndsWith(",\nGuest1001", table.labelDealerMent.text);
+        Assert.Equal("$1,000", table.labelTipAmt.text);
+
+        Run("wait 4");
+        Assert.False(table.objDealerMent.activeSelf);
+    }
+
+    [Fact]
+    public void J44_GiftShopSellsWhatTheBalanceAffordsAndTheGiftFliesToTheSeat()
+    {
+        Seated();
+        Seat(0).transform.localPosition = new Vector3(-200f, -100f, 0f);
+        Run("tap PrefabUserScript#1.OnClickGift");
+        PopupGiftShop shop = Find<PopupGiftShop>();
+        WaitUntil(() => shop.gridEntertainment.transform.childCount == 3);
+        Assert.Equal("$2,300,000", shop.labelBalance.text);
+        Assert.Equal(new[] { "$500", "$5,000", "$5M" },
+            Enumerable.Range(0, 3).Select(i => shop.gridEntertainment.transform.GetChild(i).GetComponent<PrefabGiftItemScript>().labelPrice.text));
+        Run("tap PopupGiftShop.OnClickTabFlags");
+        Assert.Equal(3, shop.gridFlags.transform.childCount);
+
+        Run("tap PopupGiftShop.OnClickTabEntertainment", "tap PrefabGiftItemScript#2.OnClickItem");
+        Assert.False(shop.objBtnBuy.GetComponent<BoxCollider2D>().enabled);
+        Run("tap PrefabGiftItemScript#0.OnClickItem", "tap PopupGiftShop.OnClickBuy");
+        Assert.True(shop.objBtnBuy.GetComponent<BoxCollider2D>().enabled);
+
+        // The reply's onGiftItem push: from my seat to Alice's.
+        WaitUntil(() => Seat(1).transform.FindChild("prefabGiftItemOnTable") != null);
+        Assert.Equal("{\"giftId\":1,\"targetId\":\"u2002\"}", Sent(Config.ROUTE_RCV_GIFTITEM).Single().ToJsonString());
+        Transform gift = Seat(1).transform.FindChild("prefabGiftItemOnTable");
+        Assert.Equal(new Vector3(-200f, -100f, 0f), gift.localPosition);
+        Run("wait 2");
+        Assert.Null(Seat(1).transform.FindChild("prefabGiftItemOnTable"));
+        Assert.Equal("gift_rose", Seat(1).spriteGift.spriteName);
+        Assert.Equal("$2,299,500", Find<MiniGameManager>().labelBalance.text);
+        Assert.False(Active<PopupGiftShop>());
+    }
+
+    [Fact]
+    public void J44_BuyForTableSendsToEveryone()
+    {
+        Seated();
+        Run("tap PrefabUserScript#1.OnClickGift");
+        WaitUntil(() => Find<PopupGiftShop>().gridEntertainment.transform.childCount == 3);
+        Run("tap PopupGiftShop.OnClickTabFoodAndDrinks",
+            "tap PrefabGiftItemScript#0.OnClickItem", "tap PopupGiftShop.OnClickBuyForTable");
+        WaitUntil(() => !Active<PopupGiftShop>());
+        Assert.Equal("{\"giftId\":4,\"targetId\":null}", Sent(Config.ROUTE_RCV_GIFTITEM).Single().ToJsonString());
+    }
+
+    [Fact]
+    public void J44_LikeFliesBetweenSeats()
+    {
+        Seated();
+        Seat(1).transform.localPosition = new Vector3(300f, 50f, 0f);
+        Run("push onLike");
+        WaitUntil(() => Seat(0).transform.FindChild("prefabLikeItemOnTable") != null);
+        Transform like = Seat(0).transform.FindChild("prefabLikeItemOnTable");
+        Assert.Equal(new Vector3(300f, 50f, 0f), like.localPosition);
+        Run("wait 2");
+        Assert.Null(Seat(0).transform.FindChild("prefabLikeItemOnTable"));
+    }
+
+    [Fact]
+    public void J45_BaccaratDealsScoresAndPaysTheWinner()
+    {
+        Seated();
+        MiniGameManager mini = Find<MiniGameManager>();
+        Run("tap GameManager.OnClickMiniGame", "tap MiniGameManager.OnClickedChip SpriteChip1k",
+            "tap MiniGameManager.OnClickPlayer", "tap MiniGameManager.OnClickTie", "tap MiniGameManager.OnClickBanker",
+            "tap MiniGameManager.OnClickClear", "tap MiniGameManager.OnClickPlayer", "tap MiniGameManager.OnClickTie", "wait 1");
+        Assert.Equal("$2,298,000", mini.labelBalance.text);
+        Assert.Equal("$2K", mini.labelWager.text);
+
+        Run("tap MiniGameManager.OnClickDeal");
+        WaitUntil(() => mini.objPlayerWin.activeSelf);
+        Assert.Equal("{\"T\":1000,\"P\":1000}", Sent(Config.ROUTE_RCV_BACCARAT).Single().ToJsonString());
+        Assert.Equal("4d", mini.objPlayerCardList[2].GetComponent<UISprite>().spriteName);
+        Assert.Equal("Qd", mini.objBankerCardList[1].GetComponent<UISprite>().spriteName);
+        Assert.Equal("9", mini.labelPlayerScore.text);
+        Assert.Equal("7", mini.labelBankerScore.text);
+        Assert.Equal("You won $2,000!", mini.labelMent.text);
+
+        WaitUntil(() => mini.labelBalance.text == "$2,302,000" && mini.labelMent.text == "PLACE YOUR BETS");
+    }
+
+    // Issue 11, slip 8: a switch from player to banker that fits the balance is taken; a bet
+    // beyond the balance shakes the balance.
+    [Fact]
+    public void J45_SwitchingSidesWithinTheBalanceIsTakenTooMuchShakes()
+    {
+        Seated();
+        MiniGameManager mini = Find<MiniGameManager>();
+        Run("tap MiniGameManager.OnClickedChip SpriteChip1m", "tap MiniGameManager.OnClickPlayer",
+            "tap MiniGameManager.OnClickPlayer", "tap MiniGameManager.OnClickBanker", "wait 1");
+        Assert.Equal("1M", mini.labelBanker.text);
+        Assert.Equal("PLAYER", mini.labelPlayer.text);
+        Assert.Equal("$1,300,000", mini.labelBalance.text);
+
+        Run("tap MiniGameManager.OnClickTie", "tap MiniGameManager.OnClickTie", "wait 0.1");
+        Assert.Equal("1M", mini.labelTie.text);
+        Assert.Equal(new Color(1f, 0f, 0f), mini.labelBalance.color);
+        Assert.True(mini.objBalance.GetComponent<TweenPosition>().enabled);
+    }
+
+    [Fact]
+    public void J46_LevelUpShowsPopupSuccess()
+    {
+        Seated();
+        Run("push onLevelUp {\"amt\":\"50000\",\"level\":13,\"vip\":20}");
+        WaitUntil(() => Active<PopupSuccess>());
+        PopupSuccess success = Find<PopupSuccess>();
+        Assert.Equal("LEVEL UP! Lv13", success.labelTitle.text);
+        Assert.Equal("+$50,000", success.labelChips.text);
+    }
+
+    [Fact]
+    public void J47_FramesPerSecondIsMeasuredAndDrawn()
+    {
+        StartGame();
+        Engine.Step(0.05f);
+        Assert.Contains("20 FPS", Engine.GuiLabels);
+    }
+}
