@@ -17,20 +17,10 @@ public class AccountTests : GameTest
         return JsonNode.Parse(File.ReadAllText(path))["replies"][route][0].AsObject();
     }
 
-    void LoginWithFacebook()
-    {
-        StartGame();
-        Run("tap LoadingManager.OnClickTapToPlay");
-        WaitUntil(() => Active<PopupLogin>());
-        Run("tap PopupLogin.OnClickLoginFb");
-        WaitUntil(() => Scene == "Scene1_Lobby" && Config.USER != null);
-        Run("wait 1");
-    }
-
     [Fact]
     public void J4_FacebookLoginSendsTheTokenAndOpensTheLobby()
     {
-        LoginWithFacebook();
+        LoginWith("OnClickLoginFb");
 
         Assert.True(FB.IsLoggedIn);
         Assert.Equal(AccessToken.CurrentAccessToken.TokenString, (string)Sent(Config.ROUTE_LOGIN_FB).Single()["fbAccessToken"]);
@@ -62,7 +52,7 @@ public class AccountTests : GameTest
     public void J6_LogOutForgetsTheAccountAndReturnsToLoading()
     {
         server.SetReplies(Config.ROUTE_GET_MYINFO, Reply(Config.ROUTE_LOGIN_FB).ToJsonString());
-        LoginWithFacebook();
+        LoginWith("OnClickLoginFb");
         Run("tap LobbyManager.OnClickSetting");
         Assert.True(Find<PopupSettings>().objFbLogout.activeSelf);
 

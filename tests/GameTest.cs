@@ -127,10 +127,16 @@ public abstract class GameTest : IDisposable
 
     protected void LoginAsGuest()
     {
+        LoginWith("OnClickPlayGuest");
+    }
+
+    // Tap to play, then a button of the login popup, to the lobby.
+    protected void LoginWith(string button)
+    {
         StartGame();
         Run("tap LoadingManager.OnClickTapToPlay");
         WaitUntil(() => Active<PopupLogin>());
-        Run("tap PopupLogin.OnClickPlayGuest");
+        Run("tap PopupLogin." + button);
         WaitUntil(() => Scene == "Scene1_Lobby" && Config.USER != null);
         Run("wait 1");
     }
