@@ -50,7 +50,6 @@ public class PopupLogin : MonoBehaviour
         // A cancelled or failed social login does nothing; no loading indicator was opened yet.
         if (FB.IsLoggedIn)
         {
-            // No path in this callback closes the loading indicator, unlike the guest login.
             comm.PumpJackManager.OpenLoading();
 
             // Go Friends
@@ -70,6 +69,8 @@ public class PopupLogin : MonoBehaviour
 
                 PumpJackManager.socket.request(Config.ROUTE_LOGIN_FB, data, (obj) =>
                 {
+                    comm.PumpJackManager.CloseLoading();
+
                     JsonObject jsonObj = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
                     // TryGetValue overwrites the 0 with null when the key is missing, so null
                     // means success.

@@ -300,10 +300,12 @@ public class PumpJackManager : MonoBehaviour
                     else if (errorCode.ToString().Equals("401"))
                     {
                         CloseLoading();
+                        CloseReconnect();
                         OpenPopupInfo(Localization.Get("Translation_7"), "You have to app upgrade.", null);
                         return;
                     }
                     CloseLoading();
+                    CloseReconnect();
                     AvoEx.EncryptPrefs.DeleteAll();
                     PopupLogin.OpenPopup(() =>
                     {

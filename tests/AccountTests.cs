@@ -29,6 +29,21 @@ public class AccountTests : GameTest
         WaitUntil(() => Find<LobbyManager>().labelUserLevel.text == "12");
     }
 
+    // Issue 17: a refused login's message is left uncovered.
+    [Fact]
+    public void J4_FacebookLoginAnswered401LeavesTheUpgradeMessageUncovered()
+    {
+        server.SetReplies(Config.ROUTE_LOGIN_FB, "{\"errorCode\":\"401\"}");
+        StartGame();
+        Run("tap LoadingManager.OnClickTapToPlay");
+        WaitUntil(() => Active<PopupLogin>());
+        Run("tap PopupLogin.OnClickLoginFb");
+        WaitUntil(() => Active<PopupInfo>());
+        Run("wait 1");
+        Assert.EndsWith(" / You have to app upgrade.", PopupInfoText());
+        Assert.False(Popup("PopupLoading[41]").activeSelf);
+    }
+
     [Fact]
     public void J5_LinkingFacebookToAGuestLogsOutToTheLoadingScene()
     {
@@ -80,6 +95,20 @@ public class AccountTests : GameTest
         Assert.Equal("Scene1_Lobby", Scene);
         // No lobby refresh here: the socket's listeners belong to the loading scene's PumpJackManager,
         // whose LobbyManager is null (the refresh branch runs after a resume, J8).
+    }
+
+    [Fact]
+    public void J7_ReconnectWhoseLoginIsAnswered401ShowsTheUpgradeMessageUncovered()
+    {
+        LoginAsGuest();
+        server.SetReplies(Config.ROUTE_LOGIN_AUTO, "{\"errorCode\":\"401\"}");
+        server.DropConnections();
+        WaitUntil(() => Popup("PopupReconnect[42]").activeSelf);
+        WaitUntil(() => Active<PopupInfo>());
+        Run("wait 1");
+        Assert.Equal(Localization.Get("Translation_7") + " / You have to app upgrade.", PopupInfoText());
+        Assert.False(Popup("PopupReconnect[42]").activeSelf);
+        Assert.False(Popup("PopupLoading[41]").activeSelf);
     }
 
     [Fact]
