@@ -28,7 +28,7 @@ public class Commands
         "wait SECONDS                  run frames for that long\n" +
         "show [PATH]                   active objects (of PATH, e.g. GroupPopup/PopupInfo[40]) with labels \"text\",\n" +
         "                              sprites [name], tints #rrggbb(aa), sliders =value; then what was played,\n" +
-        "                              vibrated, drawn and opened\n" +
+        "                              vibrated, drawn, opened and requested of Facebook\n" +
         "log                           frames the server received since the last log\n" +
         "pause | resume                the app goes to the background / comes back\n" +
         "drop                          the server drops every connection, as a lost network does\n" +
@@ -40,7 +40,7 @@ public class Commands
     readonly bool realTime;
     readonly TextWriter output;
     readonly Stopwatch clock = Stopwatch.StartNew();
-    int soundsShown, urlsShown, vibrationsShown, framesLogged;
+    int soundsShown, urlsShown, requestsShown, vibrationsShown, framesLogged;
 
     // realTime: a frame takes 1/30 s of real time (the player); otherwise frames run as fast as a
     // short sleep each lets socket replies arrive (tests).
@@ -299,9 +299,11 @@ public class Commands
         output.WriteLine("vibrated: " + (Engine.Vibrations - vibrationsShown));
         output.WriteLine("drawn: " + string.Join(", ", Engine.GuiLabels));
         output.WriteLine("opened: " + string.Join(", ", Engine.OpenedURLs.Skip(urlsShown)));
+        output.WriteLine("requested: " + string.Join(", ", Engine.AppRequests.Skip(requestsShown)));
         soundsShown = Engine.Sounds.Count;
         vibrationsShown = Engine.Vibrations;
         urlsShown = Engine.OpenedURLs.Count;
+        requestsShown = Engine.AppRequests.Count;
     }
 
     // "A/B/C" from a root, or any object of that name.

@@ -165,7 +165,11 @@ public class AccountTests : GameTest
         Assert.Equal("chips_1", store.listChipStoreItem[5].iapInfo.productId);
         Assert.Equal("vip_gold", store.spriteVipLevel.spriteName);
 
-        Run("tap PopupChipStore.OnClickIAP listChipStoreItem5", "wait 1");
+        // The store's screen sends the app to the background and back: the resume's login uncovers the lobby.
+        Run("tap PopupChipStore.OnClickIAP listChipStoreItem5");
+        Assert.True(Popup("PopupLoading[41]").activeSelf);
+        WaitUntil(() => Sent(Config.ROUTE_LOGIN_AUTO).Count == 1 && !Popup("PopupLoading[41]").activeSelf);
+        Run("wait 1");
         Assert.Empty(Sent(Config.ROUTE_RCV_GOOGLEIAP));
         Assert.False(Popup("PopupSuccess").activeSelf);
 

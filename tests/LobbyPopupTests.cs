@@ -72,8 +72,8 @@ public class LobbyPopupTests : GameTest
         Assert.True(Find<PrefabFriendsScript>(0).groupLoadPrev.activeSelf);
         Assert.Equal("Uma", Find<PrefabFriendsScript>(5).labelUserName.text);
 
-        // The invite goes to the sign-in stand-in, which records nothing: this only runs it.
         Run("tap PopupFriends.OnClickInviteFriends");
+        Assert.Single(Engine.AppRequests);
     }
 
     [Fact]

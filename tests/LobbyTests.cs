@@ -244,7 +244,6 @@ public class LobbyTests : GameTest
     [Fact]
     public void J16_TypedNicknameIsSentAndShown()
     {
-        server.SetReplies(Config.ROUTE_GET_USERINFO, Reply(Config.ROUTE_GET_MYINFO).ToJsonString());
         LoginAsGuest();
         Run("tap LobbyManager.OnClickThumbnail");
         PopupPlayerInfo info = Find<PopupPlayerInfo>();

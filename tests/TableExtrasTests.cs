@@ -28,6 +28,10 @@ public class TableExtrasTests : GameTest
         // Typed text is cut to 30 characters.
         Assert.Equal(new[] { "u1001 C " + new string('a', 29) + "b", "u1001 E 3" },
             Sent(Config.ROUTE_RCV_ONCHAT).Select(b => b["src"] + " " + b["type"] + " " + b["msg"]));
+        // The table echoes both back to my seat.
+        WaitUntil(() => Seat(0).objEmoticon.activeSelf);
+        Assert.True(Seat(0).objGroupChat.activeSelf);
+        Assert.Equal(new string('a', 29) + "b", Seat(0).labelChat.text);
 
         server.Push(Config.EVT_ON_CHAT, "{\"src\":\"u2002\",\"type\":\"C\",\"msg\":\"Nice hand!\"}");
         server.Push(Config.EVT_ON_CHAT, "{\"src\":\"u2003\",\"type\":\"E\",\"msg\":\"3\"}");
@@ -41,6 +45,18 @@ public class TableExtrasTests : GameTest
         Run("wait 4");
         Assert.False(Seat(1).objGroupChat.activeSelf);
         Assert.False(Seat(3).objEmoticon.activeSelf);
+    }
+
+    [Fact]
+    public void J15_ASeatOpensItsPlayersProfile()
+    {
+        Seated();
+        Run("tap PrefabUserScript#2.OnClickUserImage");
+        PopupPlayerInfo info = Find<PopupPlayerInfo>();
+        WaitUntil(() => info.labelUserName.text == "Bob");
+        Assert.Equal("u2003", (string)Sent(Config.ROUTE_GET_USERINFO).Single()["userId"]);
+        Assert.True(info.objGroupOther.activeSelf);
+        Assert.False(info.objBtnJoin.activeSelf);
     }
 
     // Issue 11, slip 3: a quick word goes out with my userId, so the table's echo shows it on my seat.

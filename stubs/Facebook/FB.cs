@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity); no Facebook is reached. Init marks it initialized;
 // LogInWithReadPermissions logs in with a random access token made at that login; API, GetAppLink and
-// AppRequest answer with empty results (no friends; the app link is AppLinkUrl); LogOut logs out.
+// AppRequest answer with empty results (no friends; the app link is AppLinkUrl; a request is recorded
+// on Engine.AppRequests); LogOut logs out.
 // Callbacks run on the engine's main thread at the next frame, as the SDK answers later.
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -101,6 +102,7 @@ namespace Facebook.Unity
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
+            Engine.AppRequests.Add(title + ": " + message);
             Answer(callback, new Result());
         }
 

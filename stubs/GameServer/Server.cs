@@ -1,8 +1,9 @@
 // The game server stand-in (not a game server): Kestrel on 127.0.0.1 over TLS with the certificate of
 // cert.sh (SSL_CERT_FILE, its key beside it). The gate answers GET / with the socket's host and port, or
 // {"errorCode":"100"} under maintenance. The WebSocket endpoint answers each request with the next reply
-// listed for its route in replies.json (the last one repeating), then sends the pushes listed for that
-// route; it pushes what the player and tests tell it to and logs every frame it receives.
+// listed for its route in replies.json (the last one repeating; where the replies carry userIds, the one
+// of the request's userId), then sends the pushes listed for that route (a body "$request" is the
+// request's own); it pushes what the player and tests tell it to and logs every frame it receives.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +29,8 @@ namespace GameServer
     {
         static readonly JsonSerializerOptions Compact = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         static Server current;
+        // A push listed with this body carries the request's own body (a chat echoed to the table).
+        const string Echo = "\"$request\"";
 
         readonly object sync = new object();
         readonly Dictionary<string, List<string>> replies = new Dictionary<string, List<string>>();
@@ -236,7 +239,7 @@ namespace GameServer
                 List<KeyValuePair<string, string>> after;
                 lock (sync)
                 {
-                    reply = Next("reply:" + route, replies, route, false) ?? "{}";
+                    reply = ForUser(route, frame["body"]) ?? Next("reply:" + route, replies, route, false) ?? "{}";
                     pushes.TryGetValue(route, out after);
                 }
 
@@ -244,8 +247,21 @@ namespace GameServer
                     Send(ws, Json(new JsonObject { ["id"] = id, ["body"] = JsonNode.Parse(reply) }));
                 if (after != null)
                     foreach (KeyValuePair<string, string> push in after)
-                        Send(ws, Json(new JsonObject { ["route"] = push.Key, ["body"] = JsonNode.Parse(push.Value) }));
+                        Send(ws, Json(new JsonObject { ["route"] = push.Key, ["body"] = JsonNode.Parse(push.Value == Echo ? Json(frame["body"]) : push.Value) }));
             }
+        }
+
+        // Where a route's replies carry userIds, the one of the request's userId (else the first listed).
+        string ForUser(string route, JsonNode body)
+        {
+            string userId = (string)(body as JsonObject)?["userId"];
+            List<string> list;
+            if (userId == null || !replies.TryGetValue(route, out list))
+                return null;
+            List<JsonObject> users = list.ConvertAll(r => JsonNode.Parse(r) as JsonObject).FindAll(r => r != null && r["userId"] != null);
+            if (users.Count == 0)
+                return null;
+            return Json(users.Find(r => (string)r["userId"] == userId) ?? users[0]);
         }
 
         // The next entry of a list by its cursor: the last one repeats, or, round, it starts over.

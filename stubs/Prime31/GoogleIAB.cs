@@ -1,8 +1,9 @@
 // Stand-in for Prime31's Google Play billing plugin; nothing is bought and no store is reached.
 // It answers unpaid, on the engine's main thread at the next frame: init reports billing supported,
-// queryInventory reports no purchases, purchaseProduct reports a failed purchase (response 6, not 7),
-// consumeProduct reports the product consumed. Only a test's own call to
-// GoogleIAB.ReportPurchaseSucceededForTests raises purchaseSucceededEvent.
+// queryInventory reports no purchases, purchaseProduct pauses and resumes the app as the store's screen
+// does, then reports a failed purchase (response 6, not 7), consumeProduct reports the product
+// consumed. Only a test's own call to GoogleIAB.ReportPurchaseSucceededForTests raises
+// purchaseSucceededEvent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -35,8 +36,17 @@ namespace Prime31
 
         public static void purchaseProduct(string sku, string developerPayload = "")
         {
-            // 6: the store's generic error.
-            Engine.Post(() => GoogleIABManager.RaisePurchaseFailed("Purchases are not available (billing stand-in)", 6));
+            // The store's purchase screen comes over the game: the app goes to the background, and
+            // back a frame later. 6: the store's generic error.
+            Engine.Post(() =>
+            {
+                Engine.SendApplicationPause(true);
+                Engine.Post(() =>
+                {
+                    Engine.SendApplicationPause(false);
+                    GoogleIABManager.RaisePurchaseFailed("Purchases are not available (billing stand-in)", 6);
+                });
+            });
         }
 
         public static void consumeProduct(string sku)

@@ -2,7 +2,7 @@
 // engine stand-in (the player drives frames with Step, tests call Reset, network code posts to the
 // main thread). It calls the lifecycle messages by reflection, runs coroutines and Invoke calls in
 // simulated time, destroys objects and loads scenes at the end of a frame, and records what the
-// game played, vibrated, opened and drew. Time, Coroutine, WaitForSeconds and AsyncOperation are here too.
+// game played, vibrated, opened, drew and asked of Facebook. Time, Coroutine, WaitForSeconds and AsyncOperation are here too.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -19,6 +19,7 @@ namespace UnityEngine
         public static readonly List<string> Sounds = new List<string>();
         public static int Vibrations { get; internal set; }
         public static readonly List<string> OpenedURLs = new List<string>();
+        public static readonly List<string> AppRequests = new List<string>();
         public static readonly List<string> GuiLabels = new List<string>();
 
         internal class Invocation
@@ -180,6 +181,7 @@ namespace UnityEngine
             Sounds.Clear();
             Vibrations = 0;
             OpenedURLs.Clear();
+            AppRequests.Clear();
             GuiLabels.Clear();
             adding = null;
             suspend = 0;
