@@ -1,7 +1,7 @@
 // Stands in for the touch screen and Unity's player loop: typed commands tap the game's buttons
-// (calling the public methods that buttons, sliders and keys call), type on the on-screen keyboard,
-// push server events, run frames in simulated time (Wait) and print the screen as a tree of the
-// active objects with their labels and sprites. The player reads them from the keyboard or a file;
+// (calling the public methods that buttons, sliders and keys call, through a button a user could
+// touch), type on the on-screen keyboard, push server events, run frames in simulated time (Wait)
+// and print the screen as a tree of the active objects with their places, labels and sprites. The player reads them from the keyboard or a file;
 // tests call Run and Wait directly.
 using System;
 using System.Collections.Generic;
@@ -19,19 +19,23 @@ public class Commands
 
     public const string Help =
         "tap Type[#n].Method [arg...]  call a public method of the active Type (#n: the n-th active one, from 0);\n" +
-        "                              a GameObject/UILabel argument is the object of that name under it\n" +
+        "                              a GameObject/UILabel argument is the object of that name under it; a\n" +
+        "                              hidden button, or one whose collider is off, takes no touch\n" +
         "type TEXT                     type TEXT on the open on-screen keyboard and press done\n" +
         "key escape                    press the back key for one frame\n" +
         "slide Type[#n].field VALUE    move that slider to VALUE (0-1); the slider tells Type's OnChange... method\n" +
         "push EVENT [JSON]             server push (EVENT: route or Config name, e.g. onUserList or EVT_USERLIST);\n" +
         "                              without JSON the next body of that event in the replies file\n" +
         "wait SECONDS                  run frames for that long\n" +
-        "show [PATH]                   active objects (of PATH, e.g. GroupPopup/PopupInfo[40]) with labels \"text\",\n" +
-        "                              sprites [name], tints #rrggbb(aa), sliders =value; then what was played,\n" +
-        "                              vibrated, drawn, opened and requested of Facebook\n" +
+        "show [PATH]                   active objects (of PATH, e.g. GroupPopup/PopupInfo[40]) with places @x,y,\n" +
+        "                              rot z angles, labels \"text\", sprites [name], tints #rrggbb(aa), <texture>s,\n" +
+        "                              sliders =value; then what was played, vibrated, drawn, opened and\n" +
+        "                              requested of Facebook\n" +
         "log                           frames the server received since the last log\n" +
         "pause | resume                the app goes to the background / comes back\n" +
         "drop                          the server drops every connection, as a lost network does\n" +
+        "link URL                      the Facebook app link the game was opened from (its ?promoCode= is checked\n" +
+        "                              at the next lobby refresh)\n" +
         "run FILE                      run the commands of FILE (one a line, # comments)\n" +
         "quit | help\n" +
         "(started as: Player [replies.json] [--commands FILE]; a redirected stdin is read the same way)";
@@ -84,6 +88,7 @@ public class Commands
                 case "pause": Engine.SendApplicationPause(true); break;
                 case "resume": Engine.SendApplicationPause(false); break;
                 case "drop": server.DropConnections(); break;
+                case "link": Facebook.Unity.FB.AppLinkUrl = rest; break;
                 case "run":
                     foreach (string fileLine in File.ReadAllLines(rest))
                     {
@@ -152,21 +157,38 @@ public class Commands
         {
             throw new ArgumentException(target.GetType().Name + " has no public " + name + " taking " + args.Length + " argument(s)");
         }
+        // The method is reached through its button, where the scene links one (Scenes.Clicks).
+        if (Scenes.Clicks.TryGetValue(target.GetType().Name + "." + name, out string fields))
+        {
+            GameObject[] buttons = fields.Split(' ').Select(f => target.GetType().GetField(f).GetValue(target))
+                .Select(b => b as GameObject ?? ((Component)b).gameObject).ToArray();
+            if (!buttons.Any(b => Touchable(b) == null))
+            {
+                output.WriteLine(buttons[0].name + " takes no touch: " + Touchable(buttons[0]));
+                return;
+            }
+        }
         ParameterInfo[] ps = method.GetParameters();
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
         {
             values[i] = Argument(target, args[i], ps[i].ParameterType);
-            // A touch on an object whose collider is off reaches nothing.
             GameObject touched = values[i] as GameObject ?? (values[i] as Component)?.gameObject;
-            BoxCollider2D collider = touched != null ? touched.GetComponent<BoxCollider2D>() : null;
-            if (collider != null && !collider.enabled)
+            string why = touched != null ? Touchable(touched) : null;
+            if (why != null)
             {
-                output.WriteLine(touched.name + " takes no touch: its collider is off");
+                output.WriteLine(touched.name + " takes no touch: " + why);
                 return;
             }
         }
         method.Invoke(target, values);
+    }
+
+    // Why a touch on the object reaches nothing (hidden, or its collider off), or null.
+    static string Touchable(GameObject go)
+    {
+        BoxCollider2D collider = go.GetComponent<BoxCollider2D>();
+        return !go.activeInHierarchy ? "it is hidden" : collider != null && !collider.enabled ? "its collider is off" : null;
     }
 
     // A GameObject or component argument is the object of that name under the target (else anywhere).
@@ -327,6 +349,11 @@ public class Commands
         return go;
     }
 
+    static string Number(float v)
+    {
+        return v.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+    }
+
     static string Hex(float v)
     {
         return ((int)Math.Round(Math.Clamp(v, 0f, 1f) * 255)).ToString("x2");
@@ -334,11 +361,25 @@ public class Commands
 
     void Print(GameObject go, int depth)
     {
-        if (!go.activeSelf)
+        // Scaled to nothing, an object is as hidden as an inactive one.
+        Vector3 scale = go.transform.localScale;
+        if (!go.activeSelf || scale.x == 0f || scale.y == 0f)
         {
             return;
         }
         string line = new string(' ', depth * 2) + go.name;
+        Vector3 at = go.transform.localPosition;
+        if (at.x != 0f || at.y != 0f)
+        {
+            line += " @" + Number(at.x) + "," + Number(at.y);
+        }
+        // The z angle of the rotation, from 0 to 360 degrees.
+        Quaternion r = go.transform.localRotation;
+        double angle = (Math.Atan2(r.z, r.w) * 360.0 / Math.PI % 360.0 + 360.0) % 360.0;
+        if (Math.Round(angle, 1) % 360.0 != 0.0)
+        {
+            line += " rot " + Number((float)angle);
+        }
         UILabel label = go.GetComponent<UILabel>();
         if (label != null)
         {
@@ -356,10 +397,15 @@ public class Commands
             Color c = widget.color;
             line += " #" + Hex(c.r) + Hex(c.g) + Hex(c.b) + (c.a < 1f ? Hex(c.a) : "");
         }
+        UITexture texture = go.GetComponent<UITexture>();
+        if (texture != null && texture.mainTexture != null)
+        {
+            line += " <texture>";
+        }
         UISlider slider = go.GetComponent<UISlider>();
         if (slider != null)
         {
-            line += " =" + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            line += " =" + Number(slider.value);
         }
         output.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++)

@@ -108,7 +108,7 @@ public static class Scenes
     };
 
     // Fields that reach an object made elsewhere: "Type" (that script's object, or a component of
-    // the field's type on it) or "Type.field" (what that field holds).
+    // the field's type on it) or "Type.field[.field]" (what that field holds).
     static readonly Dictionary<string, string> Shared = new Dictionary<string, string>
     {
         { "PotChipManager.UserObjList", "GameManager.UserObjList" },
@@ -121,7 +121,7 @@ public static class Scenes
         { "PopupLeaderboard.tabDaily.objPanel", "PopupLeaderboard.gridDaily" }, { "PopupLeaderboard.tabWeekly.objPanel", "PopupLeaderboard.gridWeekly" },
         { "PopupLeaderboard.tabWorldLeaders.objPanel", "PopupLeaderboard.gridWorldLeaders" },
         { "PopupLeaderboard.tabPopularity.objPanel", "PopupLeaderboard.gridPopularity" },
-        { "PopupMessages.tabCollect.objPanel", "PopupMessages.gridCollect" }, { "PopupMessages.tabFriendReq.objPanel", "PopupMessages.gridFriendReq" },
+        { "PopupPlayerInfo.spriteLikeBtn", "PopupPlayerInfo.objBtnLike" }, { "PopupPlayerInfo.spriteFriendBtn", "PopupPlayerInfo.objBtnFriend" },
         { "PopupGiftShop.tabEntertainment.objPanel", "PopupGiftShop.gridEntertainment" },
         { "PopupGiftShop.tabFoodAndDrinks.objPanel", "PopupGiftShop.gridFoodAndDrinks" }, { "PopupGiftShop.tabFlags.objPanel", "PopupGiftShop.gridFlags" },
         { "PopupVipRewards.tabOverview.objPanel", "PopupVipRewards.panelOverview" }, { "PopupVipRewards.tabBenefits.objPanel", "PopupVipRewards.panelBenefits" },
@@ -131,7 +131,7 @@ public static class Scenes
     // "Type.field" as above, ".field" another field of the same script (of an array: the same index).
     static readonly Dictionary<string, string> Under = new Dictionary<string, string>
     {
-        { "PrefabUserScript.labelBettingChips", ".objBettingInfo_Group" }, { "PrefabUserScript.labelWinDeckInfo", ".objWinDeckInfo" },
+        { "PrefabUserScript.labelBettingChips", ".objBettingInfo_label" }, { "PrefabUserScript.labelWinDeckInfo", ".objWinDeckInfo" },
         { "PrefabUserScript.labelChat", ".objGroupChat" }, { "PrefabUserScript.labelChatTemp", ".objGroupChat" },
         { "PrefabUserScript.spriteChatBox", ".objGroupChat" }, { "PrefabUserScript.spriteEmoticon", ".objEmoticon" },
         { "GameManager.labelDealerMent", ".objDealerMent" }, { "GameManager.labelTipAmt", ".objDealerMent" },
@@ -141,6 +141,76 @@ public static class Scenes
         { "GameManager.labelBetBtn", "GameManager.btnBet" }, { "GameManager.labelRaiseBtn", "GameManager.btnRaise" },
         { "GameManager.labelReserveCallBtn", "GameManager.btnReserveCall" },
         { "GameManager.objWord1", "PopupEmoticon" }, { "GameManager.objWord2", "PopupEmoticon" },
+        { "LobbyManager.labelMsgCnt", ".objMsgCntBox" }, { "LobbyManager.labelFriendCnt", ".objFriendCntBox" },
+        { "PopupPlayerInfo.objBtnGetChips", ".objGroupMe" }, { "PopupPlayerInfo.objBtnEditNickName", ".objGroupMe" },
+        { "PopupPlayerInfo.objBtnFbSignIn", ".objGroupMe" }, { "PopupPlayerInfo.objBtnLike", ".objGroupOther" },
+        { "PopupPlayerInfo.objBtnFriend", ".objGroupOther" }, { "PopupPlayerInfo.objBtnJoin", ".objGroupOther" },
+        { "PopupPlayerInfo.objJoinStatus", ".objGroupOther" }, { "PopupPlayerInfo.labelJoinStatus", ".objJoinStatus" },
+        { "PopupPlayerInfo.spriteRecordCardList", "PopupPlayerInfo.tabRecord.objPanel" },
+        { "PopupPlayerInfo.labelRecord*", "PopupPlayerInfo.tabRecord.objPanel" },
+        { "PrefabLeaderboardScript.labelGrade", ".objPrize" }, { "PrefabLeaderboardScript.labelPrize", ".objPrize" },
+        { "PrefabLeaderboardScript.spritePrizeBox", ".objPrize" }, { "PrefabLeaderboardScript.spritePrizeInnerBox", ".objPrize" },
+        { "PopupMessages.gridCollect", "PopupMessages.tabCollect.objPanel" }, { "PopupMessages.objYouGet", "PopupMessages.tabCollect.objPanel" },
+        { "PopupMessages.objCollectAllBtn", "PopupMessages.tabCollect.objPanel" },
+        { "PopupMessages.objNoMessage", "PopupMessages.tabCollect.objPanel" }, { "PopupMessages.spriteVipLevel", "PopupMessages.tabCollect.objPanel" },
+        { "PopupMessages.gridFriendReq", "PopupMessages.tabFriendReq.objPanel" },
+        { "PopupMessages.objAcceptAllBtn", "PopupMessages.tabFriendReq.objPanel" },
+        { "PopupMessages.objNoFriendReq", "PopupMessages.tabFriendReq.objPanel" },
+        { "PopupTournaments.labelMedalCount", ".objMedalCntBox" }, { "PrefabChipStoreScript.objEdgeLabel", ".objEdge" },
+        { "PopupVipRewards.labelChart*", ".panelBenefits" }, { "PrefabGiftScript.labelUserName", ".objUserChips" },
+    };
+
+    // What the scene sets on an object beyond its defaults: a label's text, a slider's steps and
+    // value (the ring slider on step 1 of 0-4; the others at 0, their steps set by code), a widget's
+    // alpha (the daily bonus' days are dimmed until claimed), a box's hidden scale (its TweenScale
+    // pops it in from there), the places of an array's objects (the seats, mine at the bottom).
+    static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+    {
+        { "GameManager.objWord1", "Good luck!" }, { "GameManager.objWord2", "Nice hand!" },
+        { "PopupTournaments.sliderBuyIn", (5, 0.25f) }, { "PopupBuyIn.slider", (0, 0f) }, { "PopupGameSelection.slider", (0, 0f) },
+        { "PopupCustomRaiseBarScript.sliderCustomRaise", (0, 0f) }, { "PopupDailyBonus.spriteDailyBonusList", 0.5f },
+        { "PrefabUserScript.objBettingInfo_label", new Vector3(0f, 1f, 1f) },
+        { "GameManager.UserObjList", new[] {
+            new Vector3(0f, -230f), new Vector3(-330f, -200f), new Vector3(-480f, -40f), new Vector3(-400f, 150f), new Vector3(-150f, 220f),
+            new Vector3(150f, 220f), new Vector3(400f, 150f), new Vector3(480f, -40f), new Vector3(330f, -200f) } },
+    };
+
+    // Panels that slide on a TweenPosition to x, y = 0 from off screen, as the raise bar is closed at
+    // x = 250 (PopupCustomRaiseBarScript). One shown from the start waits off screen; one that the
+    // code shows by activating it (the emoticons) stands in place and slides out.
+    static readonly Dictionary<string, Vector3> Offscreen = new Dictionary<string, Vector3>
+    {
+        { "PopupCustomRaiseBarScript", new Vector3(250f, 0f, 0f) }, { "PopupEmoticon", new Vector3(0f, -400f, 0f) },
+        { "PopupSidePopup.objGroupMenu", new Vector3(-600f, 0f, 0f) }, { "PopupSidePopup.objGroupLog", new Vector3(-600f, 0f, 0f) },
+        { "PopupSidePopup.objGroupMiniGame", new Vector3(600f, 0f, 0f) }, { "PopupSidePopup.objMissionAlert", new Vector3(0f, 300f, 0f) },
+    };
+
+    // The buttons whose onClick calls a method, where the code hides, greys or switches them off:
+    // "Type.Method" and the fields that hold its buttons. A tap reaches the method only through one.
+    public static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+    {
+        { "GameManager.OnClickFold", "btnFold" }, { "GameManager.OnClickCall", "btnCall" }, { "GameManager.OnClickCheck", "btnCheck" },
+        { "GameManager.OnClickAllIn", "btnAllIn" }, { "GameManager.OnClickRaise", "btnRaise btnBet" },
+        { "GameManager.OnClickConfirm", "btnConfirm" }, { "GameManager.OnClickCustomRaise", "btnCustomRaise" },
+        { "GameManager.OnClickReserveFold", "btnReserveFold" }, { "GameManager.OnClickReserveCheckAndFold", "btnReserveCheckAndFold" },
+        { "GameManager.OnClickReserveCheck", "btnReserveCheck" }, { "GameManager.OnClickReserveCall", "btnReserveCall" },
+        { "GameManager.OnClickReserveCallAny", "btnReserveCallAny" },
+        { "PopupCustomRaiseBarScript.OnClickRaisePlus", "objBtnPlus" }, { "PopupCustomRaiseBarScript.OnClickRaiseMinus", "objBtnMinus" },
+        { "PopupCustomRaiseBarScript.OnClickMaxRaise", "objBtnMax" }, { "PopupCustomRaiseBarScript.OnClickMinRaise", "objBtnMin" },
+        { "MiniGameManager.OnClickDeal", "objBtnDeal" }, { "MiniGameManager.OnClickClear", "objBtnClear" },
+        { "MiniGameManager.OnClickTie", "objBtnTie" }, { "MiniGameManager.OnClickBanker", "objBtnBanker" },
+        { "MiniGameManager.OnClickPlayer", "objBtnPlayer" },
+        { "PopupGiftShop.OnClickBuy", "objBtnBuy" }, { "PopupGiftShop.OnClickBuyForTable", "objBtnBuyForTable" },
+        { "PopupSpin.OpenPopup", "objOpenSpinBtn" }, { "PopupSpin.OnClickSpin", "objSpinBtn" },
+        { "PopupGameSelection.OnClickCustomPlayNow", "objPlayBtn" }, { "PopupGameSelection.OnClickMinus", "objBtnMinus" },
+        { "PopupGameSelection.OnClickPlus", "objBtnPlus" },
+        { "PopupBuyIn.OnClickBuyIn", "objBuyInBtn" }, { "PopupBuyIn.OnClickMinus", "objBtnMinus" }, { "PopupBuyIn.OnClickPlus", "objBtnPlus" },
+        { "PopupTournaments.OnClickSliderMinus", "objBtnMinus" }, { "PopupTournaments.OnClickSliderPlus", "objBtnPlus" },
+        { "PopupTournaments.OnClickRound1BuyIn", "objRound1Btn" }, { "PopupTournaments.OnClickRound2BuyIn", "objRound2Btn" },
+        { "PrefabFriendsScript.OnClickJoin", "spriteJoin" }, { "PrefabFriendsScript.OnClickSend", "spriteSend" },
+        { "PopupPlayerInfo.OnClickJoin", "objBtnJoin" }, { "PopupPlayerInfo.OnClickLike", "objBtnLike" },
+        { "PopupPlayerInfo.OnClickRequestFriend", "objBtnFriend" }, { "PopupPlayerInfo.OnClickEditName", "objBtnEditNickName" },
+        { "PopupPlayerInfo.OnClickGetChips", "objBtnGetChips" },
     };
 
     // Objects that start hidden, as in the scenes ('*' ends a prefix).
@@ -228,13 +298,14 @@ public static class Scenes
             late[i]();
         }
 
-        // The raise bar is closed when it stands at x = 250 (PopupCustomRaiseBarScript).
-        if (scripts.TryGetValue(typeof(PopupCustomRaiseBarScript), out Component bar))
+        foreach (var panel in Offscreen)
         {
-            bar.transform.localPosition = new Vector3(250f, 0f, 0f);
-            TweenPosition slide = bar.GetComponent<TweenPosition>();
-            slide.from = new Vector3(250f, 0f, 0f);
-            slide.to = new Vector3(0f, 0f, 0f);
+            TweenPosition slide = (TweenPosition)Resolve(panel.Key, typeof(TweenPosition));
+            if (slide != null)
+            {
+                slide.from = panel.Value;
+                slide.transform.localPosition = slide.gameObject.activeSelf ? panel.Value : slide.to;
+            }
         }
     }
 
@@ -349,6 +420,28 @@ public static class Scenes
             Add(go, TypeOf(extra), key, i < 0 ? owner : i);
         }
         MakeButtons(go, key);
+        object value = Look(Values, key, typeKey);
+        if (value is string text)
+        {
+            go.GetComponent<UILabel>().text = text;
+        }
+        else if (value is ValueTuple<int, float> slider)
+        {
+            go.GetComponent<UIProgressBar>().numberOfSteps = slider.Item1;
+            go.GetComponent<UIProgressBar>().value = slider.Item2;
+        }
+        else if (value is float alpha)
+        {
+            go.GetComponent<UIWidget>().alpha = alpha;
+        }
+        else if (value is Vector3 hidden)
+        {
+            go.transform.localScale = go.GetComponent<TweenScale>().from = hidden;
+        }
+        else if (value is Vector3[] places)
+        {
+            go.transform.localPosition = places[i];
+        }
         if (Hidden.Any(h => h == field || h.EndsWith("*") && field.StartsWith(h.TrimEnd('*'))))
         {
             go.SetActive(false);
@@ -386,7 +479,11 @@ public static class Scenes
         {
             return null;
         }
-        object value = parts.Length == 1 ? script : script.GetType().GetField(parts[1]).GetValue(script);
+        object value = script;
+        foreach (string field in parts.Skip(1))
+        {
+            value = value?.GetType().GetField(field).GetValue(value);
+        }
         if (value == null || value is Array)
         {
             return value;

@@ -63,7 +63,8 @@ public class LobbyPopupTests : GameTest
         Assert.False(offline.objOnlineBox.activeSelf);
         Assert.True(Find<PrefabFriendsScript>(19).groupLoadMore.activeSelf);
 
-        Run("tap PrefabFriendsScript#0.OnClickSend", "wait 1");
+        // Sent once: the dimmed button takes no second touch.
+        Run("tap PrefabFriendsScript#0.OnClickSend", "wait 1", "tap PrefabFriendsScript#0.OnClickSend", "wait 0.5");
         Assert.Equal("u2002", (string)Sent(Config.ROUTE_RCV_CHIPS).Single()["friendId"]);
         Assert.False(Find<PrefabFriendsScript>(0).spriteSend.GetComponent<BoxCollider2D>().enabled);
 
@@ -93,6 +94,8 @@ public class LobbyPopupTests : GameTest
         Assert.True(gifts[3].labelBonusLeadersWeekly3rd.gameObject.activeSelf);
         Assert.Equal("Thanks for playing! Enjoy a bonus.", gifts[4].labelBonusMsg.text);
         Assert.Equal(("x 2", ""), (gifts[0].labelVipAdvantage.text, gifts[2].labelVipAdvantage.text));
+        Assert.True(messages.objCollectAllBtn.activeInHierarchy);
+        Assert.False(messages.objAcceptAllBtn.activeInHierarchy || messages.objNoFriendReq.activeInHierarchy);
 
         int refreshes = Sent(Config.ROUTE_GET_MYINFO).Count;
         Run("tap PrefabGiftScript#0.OnClickCollect", "wait 1");
@@ -102,6 +105,7 @@ public class LobbyPopupTests : GameTest
 
         Run("tap PopupMessages.OnClickTabFriendReq", "wait 1");
         Assert.Equal(2, Rows(messages.gridFriendReq));
+        Assert.False(messages.objCollectAllBtn.activeInHierarchy);
         Run("tap PrefabFriendReqScript#0.OnClickAccept", "wait 1");
         Assert.Equal("Eve", Find<PrefabFriendReqScript>().labelUserName.text);
         Run("tap PrefabFriendReqScript#0.OnClickIgnore", "wait 1");
@@ -141,7 +145,7 @@ public class LobbyPopupTests : GameTest
         PrefabLeaderboardScript liked = Find<PrefabLeaderboardScript>(0);
         Assert.Equal("5,210", liked.labelScore.text);
         Assert.True(liked.objLikeMark.activeSelf);
-        Assert.False(liked.objPrize.activeSelf);
+        Assert.False(liked.labelPrize.gameObject.activeInHierarchy);
         Assert.Single(Sent(Config.ROUTE_GET_LEADERS));
     }
 
@@ -197,10 +201,15 @@ public class LobbyPopupTests : GameTest
         Assert.Equal(("$30K", "YOU'LL GET 3 RING(S)"), (t.labelBuyIn.text, t.labelSliderChangeMent.text));
         Assert.Equal("$150K", t.labelRound1Prize1.text);
 
+        // The slider's right end is the top tier.
+        Run("slide PopupTournaments.sliderBuyIn 1");
+        Assert.Equal(("$70K", "YOU'LL GET 7 RING(S)"), (t.labelBuyIn.text, t.labelSliderChangeMent.text));
+        Assert.Equal(7, t.spriteRingList.Count(r => r.color.g == 1f));
+
         Run("tap PopupTournaments.OnClickRound1BuyIn");
         WaitUntil(() => Scene == "Scene2_GameTable");
         var sent = Sent(Config.ROUTE_RCV_PLAYTOURNAMENT).Single();
-        Assert.Equal(("PUMPJACK_GOLD", 1, 3), ((string)sent["tournamentName"], (int)sent["round"], (int)sent["betRingCnt"]));
+        Assert.Equal(("PUMPJACK_GOLD", 1, 7), ((string)sent["tournamentName"], (int)sent["round"], (int)sent["betRingCnt"]));
     }
 
     [Fact]
@@ -240,7 +249,8 @@ public class LobbyPopupTests : GameTest
         PopupDailyBonus bonus = Find<PopupDailyBonus>();
 
         Assert.Equal(new[] { "1K", "2K", "3K", "5K", "7K", "10K", "20K" }, bonus.labelDailyBonusList.Select(l => l.text));
-        // Days 1-3 claimed: day 3 pulses.
+        // Days 1-3 claimed and lit, the others dimmed; day 3 pulses.
+        Assert.Equal(new[] { 1f, 1f, 1f, 0.5f, 0.5f, 0.5f, 0.5f }, bonus.spriteDailyBonusList.Select(d => d.GetComponent<UISprite>().alpha));
         Assert.Equal(new[] { 2 }, Enumerable.Range(0, 7).Where(i => bonus.spriteDailyBonusList[i].GetComponent<TweenScale>().enabled));
 
         Run("tap PopupDailyBonus.ClosePopup", "wait 1");
@@ -281,11 +291,14 @@ public class LobbyPopupTests : GameTest
         LoginAsGuest();
         PopupSpin spin = Find<PopupSpin>();
         Assert.False(spin.objOpenSpinBtn.GetComponent<BoxCollider2D>().enabled);
-        Run("wait 5");
+        // While the timer runs the wheel doesn't open.
+        Run("tap PopupSpin.OpenPopup", "wait 1");
+        Assert.False(spin.objSpinLabel.activeSelf);
+        Run("wait 4");
         Assert.True(spin.objOpenSpinBtn.GetComponent<BoxCollider2D>().enabled);
         Assert.True(spin.labelFreeSpin.gameObject.activeSelf);
 
-        Run("tap PopupSpin.OpenPopup", "wait 1", "tap PopupSpin.OnClickSpin");
+        Run("tap PopupSpin.OpenPopup", "wait 1", "tap PopupSpin.OnClickSpin", "tap PopupSpin.OnClickSpin");
         int refreshes = Sent(Config.ROUTE_GET_MYINFO).Count;
         WaitUntil(() => Active<PopupSuccess>());
         Assert.Single(Sent(Config.ROUTE_GET_SPINREWARD));

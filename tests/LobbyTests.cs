@@ -46,6 +46,7 @@ public class LobbyTests : GameTest
         Assert.Equal("12", lobby.labelUserLevel.text);
         Assert.Equal("$2.5M", lobby.labelUserChips.text);
         Assert.False(lobby.objMsgCntBox.activeSelf);
+        Assert.False(lobby.labelMsgCnt.gameObject.activeInHierarchy);
         Assert.True(lobby.objFriendCntBox.activeSelf);
         Assert.Equal("3", lobby.labelFriendCnt.text);
         Assert.Equal("vip_silver", lobby.spriteVipLevel.spriteName);
@@ -146,6 +147,8 @@ public class LobbyTests : GameTest
         Assert.Equal("$25,000 - $50,000", selection.labelStakes.text);
         Assert.Equal(0f, selection.sliderForeground.color.g);
         Assert.False(selection.objPlayBtn.activeSelf);
+        Run("tap PopupGameSelection.OnClickCustomPlayNow");
+        Assert.False(Popup("PopupBuyIn").activeSelf);
 
         Run("tap PopupGameSelection.OnClickMinus", "tap PopupGameSelection.OnClickRight",
             "tap PopupGameSelection.OnClickRight", "tap PopupGameSelection.OnClickLeft");
@@ -153,7 +156,7 @@ public class LobbyTests : GameTest
         Assert.Equal("FAST", selection.labelSpeed.text);
         Assert.True(selection.objPlayBtn.activeSelf);
 
-        Run("tap PopupGameSelection.OnClickCustomPlayNow", "slide PopupBuyIn.slider 0.5", "tap PopupBuyIn.OnClickPlus",
+        Run("tap PopupGameSelection.OnClickCustomPlayNow", "wait 0.5", "slide PopupBuyIn.slider 0.5", "tap PopupBuyIn.OnClickPlus",
             "tap PopupBuyIn.OnClickAutoReBuy", "tap PopupBuyIn.OnClickAutoTopOff");
         Assert.Equal("$608,000", Find<PopupBuyIn>().labelBuyIn.text);
         Run("tap PopupBuyIn.OnClickBuyIn");
@@ -162,16 +165,17 @@ public class LobbyTests : GameTest
             Sent(Config.ROUTE_RCV_SELECTSTAKE).Single().ToJsonString());
     }
 
-    // Four stakes on the stakes slider (its top end is the last one); 100 steps from buyinMin to buyinMax.
+    // Four stakes on the stakes slider (its top end, too dear for the guest, above); 100 steps from
+    // buyinMin to buyinMax.
     [Theory]
     [InlineData("0.3", "0", "$1,000 - $2,000", "$40,000")]
     [InlineData("0.5", "1", "$5,000 - $10,000", "$1,000,000")]
-    [InlineData("1", "0.3", "$25,000 - $50,000", "$11,000,000")]
     public void J13_SliderStepsMapToStakesAndBuyIn(string stakes, string buyIn, string stakesLabel, string buyInLabel)
     {
         LoginAsGuest();
         OpenStakes();
-        Run("slide PopupGameSelection.slider " + stakes, "tap PopupGameSelection.OnClickCustomPlayNow", "slide PopupBuyIn.slider " + buyIn);
+        Run("slide PopupGameSelection.slider " + stakes, "tap PopupGameSelection.OnClickCustomPlayNow", "wait 0.5",
+            "slide PopupBuyIn.slider " + buyIn);
 
         Assert.Equal(stakesLabel, Find<PopupGameSelection>().labelStakes.text);
         Assert.Equal(buyInLabel, Find<PopupBuyIn>().labelBuyIn.text);
@@ -233,7 +237,10 @@ public class LobbyTests : GameTest
         Assert.Equal(new[] { "1", "0", "0", "0", "2", "0" }, info.prefabMedalList.Select(m => m.labelMedalCnt.text));
         Assert.True(info.prefabMedalList[1].spriteMedal.color.r < 1f);
         Assert.Equal("VEGAS", info.labelJoinStatus.text);
-        Assert.True(info.objBtnJoin.activeSelf);
+        Assert.True(info.objBtnJoin.activeInHierarchy);
+        Assert.False(info.objBtnEditNickName.activeInHierarchy);
+        Run("tap PopupPlayerInfo.OnClickEditName");
+        Assert.Null(Engine.Keyboard);
 
         Run("tap PopupPlayerInfo.OnClickTabRecord");
         Assert.True(info.tabRecord.objPanel.activeSelf);
@@ -248,7 +255,8 @@ public class LobbyTests : GameTest
         Run("tap LobbyManager.OnClickThumbnail");
         PopupPlayerInfo info = Find<PopupPlayerInfo>();
         WaitUntil(() => info.labelUserName.text == "Guest1001");
-        Assert.True(info.objBtnEditNickName.activeSelf);
+        Assert.True(info.objBtnEditNickName.activeInHierarchy);
+        Assert.False(info.objBtnLike.activeInHierarchy);
 
         // Names are cut to 20 characters.
         Run("tap PopupPlayerInfo.OnClickEditName", "type SamTheVeryLongPokerPlayer");

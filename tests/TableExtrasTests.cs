@@ -64,15 +64,13 @@ public class TableExtrasTests : GameTest
     public void J42_QuickWordIsSentWithMyUserIdAndShowsOnMySeat()
     {
         Seated();
-        table.objWord1.GetComponent<UILabel>().text = "Good luck!";
         Run("tap GameManager.OnClickEmoticon", "tap PopupEmoticon.OnClickChat objWord1");
-        WaitUntil(() => Sent(Config.ROUTE_RCV_ONCHAT).Count == 1);
+        WaitUntil(() => Seat(0).objGroupChat.activeSelf);
         var word = Sent(Config.ROUTE_RCV_ONCHAT).Single();
         Assert.Equal("u1001", (string)word["src"]);
-
-        server.Push(Config.EVT_ON_CHAT, word.ToJsonString());
-        WaitUntil(() => Seat(0).objGroupChat.activeSelf);
-        Assert.Equal("Good luck!", Seat(0).labelChat.text);
+        Assert.Equal((string)word["msg"], Seat(0).labelChat.text);
+        Assert.Equal(table.objWord1.GetComponent<UILabel>().text, Seat(0).labelChat.text);
+        Assert.NotEmpty(Seat(0).labelChat.text);
     }
 
     // Issue 11, slip 6: with chat off both words are grey and neither takes a touch; others' chat
@@ -115,7 +113,6 @@ public class TableExtrasTests : GameTest
     public void J44_GiftShopSellsWhatTheBalanceAffordsAndTheGiftFliesToTheSeat()
     {
         Seated();
-        Seat(0).transform.localPosition = new Vector3(-200f, -100f, 0f);
         Run("tap PrefabUserScript#1.OnClickGift");
         PopupGiftShop shop = Find<PopupGiftShop>();
         WaitUntil(() => shop.gridEntertainment.transform.childCount == 3);
@@ -125,16 +122,19 @@ public class TableExtrasTests : GameTest
         Run("tap PopupGiftShop.OnClickTabFlags");
         Assert.Equal(3, shop.gridFlags.transform.childCount);
 
-        Run("tap PopupGiftShop.OnClickTabEntertainment", "tap PrefabGiftItemScript#2.OnClickItem");
+        // Too dear: Buy takes no touch.
+        Run("tap PopupGiftShop.OnClickTabEntertainment", "tap PrefabGiftItemScript#2.OnClickItem", "tap PopupGiftShop.OnClickBuy");
         Assert.False(shop.objBtnBuy.GetComponent<BoxCollider2D>().enabled);
         Run("tap PrefabGiftItemScript#0.OnClickItem", "tap PopupGiftShop.OnClickBuy");
         Assert.True(shop.objBtnBuy.GetComponent<BoxCollider2D>().enabled);
 
-        // The reply's onGiftItem push: from my seat to Alice's.
+        // The reply's onGiftItem push: from my seat to Alice's, starting at my seat's offset from hers.
         WaitUntil(() => Seat(1).transform.FindChild("prefabGiftItemOnTable") != null);
         Assert.Equal("{\"giftId\":1,\"targetId\":\"u2002\"}", Sent(Config.ROUTE_RCV_GIFTITEM).Single().ToJsonString());
         Transform gift = Seat(1).transform.FindChild("prefabGiftItemOnTable");
-        Assert.Equal(new Vector3(-200f, -100f, 0f), gift.localPosition);
+        Vector3 me = Seat(0).transform.localPosition, alice = Seat(1).transform.localPosition;
+        Assert.Equal(new Vector3(me.x - alice.x, me.y - alice.y, 0f), gift.localPosition);
+        Assert.NotEqual(new Vector3(0f, 0f, 0f), gift.localPosition);
         Run("wait 2");
         Assert.Null(Seat(1).transform.FindChild("prefabGiftItemOnTable"));
         Assert.Equal("gift_rose", Seat(1).spriteGift.spriteName);
@@ -158,11 +158,11 @@ public class TableExtrasTests : GameTest
     public void J44_LikeFliesBetweenSeats()
     {
         Seated();
-        Seat(1).transform.localPosition = new Vector3(300f, 50f, 0f);
         Run("push onLike");
         WaitUntil(() => Seat(0).transform.FindChild("prefabLikeItemOnTable") != null);
         Transform like = Seat(0).transform.FindChild("prefabLikeItemOnTable");
-        Assert.Equal(new Vector3(300f, 50f, 0f), like.localPosition);
+        Vector3 me = Seat(0).transform.localPosition, alice = Seat(1).transform.localPosition;
+        Assert.Equal(new Vector3(alice.x - me.x, alice.y - me.y, 0f), like.localPosition);
         Run("wait 2");
         Assert.Null(Seat(0).transform.FindChild("prefabLikeItemOnTable"));
     }
@@ -178,7 +178,8 @@ public class TableExtrasTests : GameTest
         Assert.Equal("$2,298,000", mini.labelBalance.text);
         Assert.Equal("$2K", mini.labelWager.text);
 
-        Run("tap MiniGameManager.OnClickDeal");
+        // A second deal during the deal takes no touch.
+        Run("tap MiniGameManager.OnClickDeal", "tap MiniGameManager.OnClickDeal");
         WaitUntil(() => mini.objPlayerWin.activeSelf);
         Assert.Equal("{\"T\":1000,\"P\":1000}", Sent(Config.ROUTE_RCV_BACCARAT).Single().ToJsonString());
         Assert.Equal("4d", mini.objPlayerCardList[2].GetComponent<UISprite>().spriteName);

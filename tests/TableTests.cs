@@ -108,7 +108,11 @@ public class TableTests : GameTest
         // Flop: check; turn: bet 10,000; river: the straight, check.
         Run("push onRound", "push onCCard", "wait 2", "push onStartBet", "wait 0.5");
         Assert.True(On(game.btnCheck));
-        Run("tap GameManager.OnClickCheck", "push onBetted", "push onStartBet", "push onBetted", "push onRoundBetted", "wait 2",
+        Run("tap GameManager.OnClickCheck", "push onBetted", "wait 0.5");
+        // My check shows the check mark; the bet box, with the last street's amount, stays scaled away.
+        Assert.True(seats[0].objBettingInfo_Check.activeSelf);
+        Assert.Equal(0f, seats[0].objBettingInfo_label.transform.localScale.x);
+        Run("push onStartBet", "push onBetted", "push onRoundBetted", "wait 2",
             "push onRound", "push onCCard", "wait 2", "push onStartBet", "wait 0.5",
             "tap GameManager.OnClickRaise", "push onBetted", "push onStartBet", "push onBetted", "push onRoundBetted", "wait 2",
             "push onRound", "push onCCard", "wait 2");
@@ -261,6 +265,18 @@ public class TableTests : GameTest
         WaitUntil(() => Scene == "Scene1_Lobby" && Active<LobbyManager>());
     }
 
+    // The tap rule: a method is reached only through a button a user could touch. My action buttons
+    // are hidden on others' turns, and again once I have acted.
+    [Fact]
+    public void ATapReachesOnlyAButtonAUserCouldTouch()
+    {
+        Deal();
+        Run("push onStartBet " + StartBet("u2003", 2000, 1000), "wait 0.2", "tap GameManager.OnClickFold");
+        Run("push onStartBet " + StartBet("u1001", 2000, 1000, call: 1000), "wait 0.2",
+            "tap GameManager.OnClickFold", "tap GameManager.OnClickCall", "wait 0.5");
+        Assert.Equal("F", (string)Sent(Config.ROUTE_RCV_ONBETTING).Single()["cmd"]);
+    }
+
     [Theory]
     [InlineData(true, "Scene1_Lobby")]
     [InlineData(false, "Scene2_GameTable")]
@@ -279,22 +295,19 @@ public class TableTests : GameTest
         SitAtTable();
         PopupSidePopup side = Find<PopupSidePopup>();
         TweenPosition[] panels = { side.objGroupMenu, side.objGroupLog, side.objGroupMiniGame };
-        // The scene gives the panels one place: here they rest off screen (x -600) and slide in to x 0.
-        foreach (TweenPosition panel in panels)
-        {
-            panel.from = panel.transform.localPosition = new Vector3(-600f, 0f, 0f);
-        }
+        // They rest off screen, the menu and the log on the left, the mini-game on the right, and slide in to x 0.
         string Places() => string.Join(" ", panels.Select(p => p.transform.localPosition.x));
+        Assert.Equal("-600 -600 600", Places());
 
         Run("tap GameManager.OnClickLog", "wait 1");
-        Assert.Equal("-600 0 -600", Places());
+        Assert.Equal("-600 0 600", Places());
         Run("tap GameManager.OnClickMiniGame", "wait 1");
         Assert.Equal("-600 0 0", Places());
         Run("tap GameManager.OnClickMenu", "wait 1");
-        Assert.Equal("0 -600 -600", Places());
+        Assert.Equal("0 -600 600", Places());
         Assert.True(side.spriteDimmed.activeSelf);
         Run("tap GameManager.OnClickMenuClose", "wait 1");
-        Assert.Equal("-600 -600 -600", Places());
+        Assert.Equal("-600 -600 600", Places());
         Assert.False(side.spriteDimmed.activeSelf);
 
         Run("push onUserList", "push onChat", "push onShowdown", "wait 1");

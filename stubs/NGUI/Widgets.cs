@@ -88,6 +88,7 @@ public class UIProgressBar : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     protected float mValue = 1f;
+    protected bool mStarted = false;
 
     /// <summary>
     /// Clamped to 0..1. With more than one step the value reads as the nearest step: with
@@ -102,14 +103,22 @@ public class UIProgressBar : MonoBehaviour
         }
         set
         {
-            // A change of the value (as read) is told to onChange, as a moved bar is.
+            // A change of the value (as read) is told to onChange, as a moved bar is, once the
+            // bar has started.
             float before = this.value;
             mValue = value < 0f ? 0f : (value > 1f ? 1f : value);
-            if (this.value != before)
+            if (mStarted && this.value != before)
             {
                 EventDelegate.Execute(onChange);
             }
         }
+    }
+
+    /// <summary>As NGUI's, a bar tells onChange once when it starts (its popup's first open).</summary>
+    protected void Start()
+    {
+        mStarted = true;
+        EventDelegate.Execute(onChange);
     }
 
     /// <summary>Redraws the bar for its value; there is nothing to redraw.</summary>
