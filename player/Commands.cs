@@ -1,8 +1,8 @@
 // Stands in for the touch screen and Unity's player loop: typed commands tap the game's buttons
 // (calling the public methods that buttons, sliders and keys call, through a button a user could
 // touch), type on the on-screen keyboard, push server events, run frames in simulated time (Wait)
-// and print the screen as a tree of the active objects with their places, labels and sprites. The player reads them from the keyboard or a file;
-// tests call Run and Wait directly.
+// and print the screen as a tree of the active objects with their places, labels and sprites. The
+// player reads them from the keyboard or a file; tests call Run and Wait directly.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
