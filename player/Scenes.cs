@@ -134,6 +134,7 @@ public static class Scenes
         { "PrefabUserScript.labelBettingChips", ".objBettingInfo_label" }, { "PrefabUserScript.labelWinDeckInfo", ".objWinDeckInfo" },
         { "PrefabUserScript.labelChat", ".objGroupChat" }, { "PrefabUserScript.labelChatTemp", ".objGroupChat" },
         { "PrefabUserScript.spriteChatBox", ".objGroupChat" }, { "PrefabUserScript.spriteEmoticon", ".objEmoticon" },
+        { "PrefabUserScript.objCard*", ".objGroupCard" },
         { "GameManager.labelDealerMent", ".objDealerMent" }, { "GameManager.labelTipAmt", ".objDealerMent" },
         { "GameManager.labelDeckInfo", ".objDeckInfo" }, { "GameManager.labelPot", "PotChipManager.objPot" },
         { "PopupSidePopup.labelMissionText", ".objMissionAlert" }, { "PopupLanguages.labelLanguageList", ".spriteLanguageList" },
@@ -163,13 +164,15 @@ public static class Scenes
     // What the scene sets on an object beyond its defaults: a label's text, a slider's steps and
     // value (the ring slider on step 1 of 0-4; the others at 0, their steps set by code), a widget's
     // alpha (the daily bonus' days are dimmed until claimed), a box's hidden scale (its TweenScale
-    // pops it in from there), the places of an array's objects (the seats, mine at the bottom).
+    // pops it in from there), the places of an array's objects (the seats, mine at the bottom), where a
+    // hole card comes to rest (dealt to scale 1; it starts collected, face down and scaled to 0).
     static readonly Dictionary<string, object> Values = new Dictionary<string, object>
     {
         { "GameManager.objWord1", "Good luck!" }, { "GameManager.objWord2", "Nice hand!" },
         { "PopupTournaments.sliderBuyIn", (5, 0.25f) }, { "PopupBuyIn.slider", (0, 0f) }, { "PopupGameSelection.slider", (0, 0f) },
         { "PopupCustomRaiseBarScript.sliderCustomRaise", (0, 0f) }, { "PopupDailyBonus.spriteDailyBonusList", 0.5f },
         { "PrefabUserScript.objBettingInfo_label", new Vector3(0f, 1f, 1f) },
+        { "PrefabUserScript.objCard1", new Vector2(0f, 0f) }, { "PrefabUserScript.objCard2", new Vector2(14f, 0f) },
         { "GameManager.UserObjList", new[] {
             new Vector3(0f, -230f), new Vector3(-330f, -200f), new Vector3(-480f, -40f), new Vector3(-400f, 150f), new Vector3(-150f, 220f),
             new Vector3(150f, 220f), new Vector3(400f, 150f), new Vector3(480f, -40f), new Vector3(330f, -200f) } },
@@ -437,6 +440,15 @@ public static class Scenes
         else if (value is Vector3 hidden)
         {
             go.transform.localScale = go.GetComponent<TweenScale>().from = hidden;
+        }
+        else if (value is Vector2 rest)
+        {
+            PrefabTableCardScript card = go.GetComponent<PrefabTableCardScript>();
+            card.tempPosToX = rest.x;
+            card.tempPosToY = rest.y;
+            card.tempScaleToX = card.tempScaleToY = 1f;
+            card.SetCard("card_back");
+            go.transform.localScale = new Vector3(0f, 0f, 0f);
         }
         else if (value is Vector3[] places)
         {

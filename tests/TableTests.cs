@@ -82,6 +82,8 @@ public class TableTests : GameTest
         Assert.True(seats[0].objMark_SmBlind.activeSelf && seats[1].objMark_BigBlind.activeSelf);
         Assert.Equal("$ 2,000", seats[1].labelBettingChips.text);
         Assert.Equal("Ah Kd", seats[0].objCard1.GetComponent<UISprite>().spriteName + " " + seats[0].objCard2.GetComponent<UISprite>().spriteName);
+        // Dealt from the deck to full size, the second card beside the first.
+        Assert.Equal((1f, 14f), (seats[0].objCard2.transform.localScale.x, seats[0].objCard2.transform.localPosition.x));
         Assert.True(game.objDeckInfo.activeSelf);
         Assert.Equal("High Card", game.labelDeckInfo.text);
 
@@ -129,7 +131,7 @@ public class TableTests : GameTest
         Run("push onOpenCard", "push onShowdown", "wait 4");
         Assert.True(seats[0].objMark_Winner.activeSelf && seats[0].spriteWinnerEffect.activeSelf);
         Assert.Equal("STRAIGHT", seats[0].labelWinDeckInfo.text);
-        Assert.Equal("Qd", seats[1].objCard1.GetComponent<UISprite>().spriteName);
+        Assert.Equal(("Qd", 1f), (seats[1].objCard1.GetComponent<UISprite>().spriteName, seats[1].objCard1.transform.localScale.x));
         Assert.Equal(new[] { true, true, false, false, true }, board.communityCardEffectList.Select(e => e.activeSelf));
         Assert.Contains("Guest1001 wins pot", LogRows());
 

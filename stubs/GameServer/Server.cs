@@ -1,8 +1,8 @@
 // The game server stand-in (not a game server): Kestrel on 127.0.0.1 over TLS with the certificate of
 // cert.sh (SSL_CERT_FILE, its key beside it). The gate answers GET / with the socket's host and port, or
 // {"errorCode":"100"} under maintenance. The WebSocket endpoint answers each request with the next reply
-// listed for its route in replies.json (the last one repeating; where the replies carry userIds, the one
-// of the request's userId), then sends the pushes listed for that route (a body "$request" is the
+// listed for its route in replies.json (the last one repeating; where the replies are different users',
+// the one of the request's userId), then sends the pushes listed for that route (a body "$request" is the
 // request's own); it pushes what the player and tests tell it to and logs every frame it receives.
 using System;
 using System.Collections.Generic;
@@ -251,7 +251,8 @@ namespace GameServer
             }
         }
 
-        // Where a route's replies carry userIds, the one of the request's userId (else the first listed).
+        // Where a route's replies are different users', the one of the request's userId (else the first listed);
+        // one user's replies, or none carrying a userId, are answered in turn.
         string ForUser(string route, JsonNode body)
         {
             string userId = (string)(body as JsonObject)?["userId"];
@@ -259,7 +260,7 @@ namespace GameServer
             if (userId == null || !replies.TryGetValue(route, out list))
                 return null;
             List<JsonObject> users = list.ConvertAll(r => JsonNode.Parse(r) as JsonObject).FindAll(r => r != null && r["userId"] != null);
-            if (users.Count == 0)
+            if (users.FindAll(r => (string)r["userId"] != (string)users[0]["userId"]).Count == 0)
                 return null;
             return Json(users.Find(r => (string)r["userId"] == userId) ?? users[0]);
         }
