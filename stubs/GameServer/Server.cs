@@ -260,7 +260,7 @@ namespace GameServer
             if (userId == null || !replies.TryGetValue(route, out list))
                 return null;
             List<JsonObject> users = list.ConvertAll(r => JsonNode.Parse(r) as JsonObject).FindAll(r => r != null && r["userId"] != null);
-            if (users.FindAll(r => (string)r["userId"] != (string)users[0]["userId"]).Count == 0)
+            if (users.TrueForAll(r => (string)r["userId"] == (string)users[0]["userId"]))
                 return null;
             return Json(users.Find(r => (string)r["userId"] == userId) ?? users[0]);
         }
