@@ -197,13 +197,15 @@ public class CardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every slot goes back to card_back at the origin, with its effect turned off.
+    /// Every slot goes back to card_back at the origin, with its effect turned off, and the logo
+    /// returns.
     /// </summary>
     public void DisableCommunityCardNoAnim() {
         for (int i = 0; i < communityCardList.Length; i++) {
             communityCardList[i].SetCardWithPositioning("card_back", 0f, 0f, false);
             communityCardEffectList[i].SetActive(false);
         }
+        objTableLogoList[tableLogoIdx].SetActive(true);
     }
 
     /// <summary>

@@ -157,8 +157,10 @@ public class MiniGameManager : MonoBehaviour {
                     // GameManager.myBalance.
                     InitMiniGame(false);
                 }
-                
-                numberOfHighLight += 1;
+                else
+                {
+                    numberOfHighLight += 1;
+                }
                 
             }
             highLightCnt += 1;

@@ -30,8 +30,7 @@ public class PopupSidePopup : MonoBehaviour {
 	List<string> yellowChatList;
 
 	/// <summary>
-	/// Counts every row ever added to the grid and is not reset by ClearLog, so the scroll target
-	/// keeps growing across clears.
+	/// Counts the rows in the grid; ClearLog resets it with the grid.
 	/// </summary>
 	int logCnt;
 
@@ -215,5 +214,6 @@ public class PopupSidePopup : MonoBehaviour {
 
 	public void ClearLog(){
 		Utils.ClearGridList (gridLog.gameObject);
+		logCnt = 0;
 	}
 }

@@ -54,7 +54,7 @@ public class PumpJackManager : MonoBehaviour
 
     void Update()
     {
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             if (SceneManager.GetActiveScene().name.Equals("Scene2_GameTable"))
             {
@@ -135,7 +135,7 @@ public class PumpJackManager : MonoBehaviour
         {
             HTTPRequest request = new HTTPRequest(new Uri("https://" + Config.GATE_SERVER_HOST + ":" + Config.GATE_SERVER_PORT), (originalRequest, response) =>
             {
-                if (response == null)
+                if (response == null || !response.IsSuccess)
                 {
                     if (SceneManager.GetActiveScene().name.Equals("Scene0_Loading"))
                     {
@@ -160,6 +160,10 @@ public class PumpJackManager : MonoBehaviour
                 {
                     // 서버 점검 중일때
                     case "100":
+                        if (!SceneManager.GetActiveScene().name.Equals("Scene0_Loading"))
+                        {
+                            CloseLoading();
+                        }
                         OpenPopupInfo(Localization.Get("Popup_Messages_Title"), Localization.Get("Translation_9"), null);
                         break;
                     default:

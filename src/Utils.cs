@@ -197,6 +197,7 @@ public class Utils{
         {
             texture.mainTexture = www.texture;
         }
+        www.Dispose();
     }
 
     public static IEnumerator SetImage(string url, UITexture texture)
@@ -207,6 +208,7 @@ public class Utils{
         {
             texture.mainTexture = www.texture;
         }
+        www.Dispose();
     }
 
     public static string ConvertChipsStringToString(string chips, int digitNum)
@@ -267,7 +269,9 @@ public class Utils{
         CultureInfo myCulture = new CultureInfo("en-US");
         System.DateTime s_dt = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
         s_dt = s_dt.AddSeconds(timestamp);
-        string s_date = s_dt.ToString("MMM, d", myCulture) + "th " + s_dt.ToString("yyyy", myCulture);
+        int day = s_dt.Day;
+        string suffix = (day % 10 == 1 && day != 11) ? "st" : (day % 10 == 2 && day != 12) ? "nd" : (day % 10 == 3 && day != 13) ? "rd" : "th";
+        string s_date = s_dt.ToString("MMM, d", myCulture) + suffix + " " + s_dt.ToString("yyyy", myCulture);
         return s_date;
     }
 

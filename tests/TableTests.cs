@@ -316,5 +316,13 @@ public class TableTests : GameTest
         string[] rows = LogRows();
         Assert.Equal("Alice : Nice hand!", rows[0]);
         Assert.Equal(new[] { "Hand #1", "Main Pot", "Guest1001 wins pot", "$31,680 (Rake : $320)" }, rows.Skip(2).Take(4));
+
+        // Past 17 rows the log scrolls; once cleared, a few new rows don't scroll it.
+        Run("push onShowdown", "push onShowdown", "wait 1");
+        Assert.True(LogRows().Length > 17);
+        Vector3 scrolled = side.springLog.target;
+        Run("tap PopupSidePopup.ClearLog", "wait 0.1", "push onChat {\"src\":\"u2002\",\"type\":\"C\",\"msg\":\"Hi\"}", "wait 1");
+        Assert.Single(LogRows());
+        Assert.Equal(scrolled, side.springLog.target);
     }
 }

@@ -1,7 +1,7 @@
 // Replaces BestHTTP: HTTPRequest.Send() does a real GET with HttpClient (certificates validated
 // normally) on a worker thread, then runs the callback on the engine's main thread (Engine.Post)
-// with the body in HTTPResponse.DataAsText, or with null when the request failed (no connection,
-// TLS failure or a non-success status).
+// with the status and body in HTTPResponse, or with null when the request failed (no connection or
+// TLS failure).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -33,10 +33,7 @@ namespace BestHTTP
                 {
                     using (var reply = await client.GetAsync(uri))
                     {
-                        if (reply.IsSuccessStatusCode)
-                        {
-                            response = new HTTPResponse(await reply.Content.ReadAsStringAsync());
-                        }
+                        response = new HTTPResponse(reply.IsSuccessStatusCode, await reply.Content.ReadAsStringAsync());
                     }
                 }
                 catch (Exception)
@@ -50,10 +47,12 @@ namespace BestHTTP
 
     public class HTTPResponse
     {
+        public bool IsSuccess { get; }
         public string DataAsText { get; }
 
-        internal HTTPResponse(string dataAsText)
+        internal HTTPResponse(bool isSuccess, string dataAsText)
         {
+            IsSuccess = isSuccess;
             DataAsText = dataAsText;
         }
     }

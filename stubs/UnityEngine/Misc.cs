@@ -136,8 +136,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        // True during the frame after Engine.PressKey(key).
-        public static bool GetKey(KeyCode key)
+        // True in the frame after Engine.PressKey(key): the key went down then.
+        public static bool GetKeyDown(KeyCode key)
         {
             return Engine.IsKeyDown(key);
         }
@@ -223,5 +223,10 @@ namespace UnityEngine
 
         public string error { get; private set; }
         public Texture2D texture { get; private set; }
+
+        // The reply is released as soon as it is read: nothing is left to free.
+        public void Dispose()
+        {
+        }
     }
 }
