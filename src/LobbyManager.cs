@@ -383,15 +383,15 @@ public class LobbyManager : MonoBehaviour {
 				default:
 
 					// The table scene opens only when result is present and true. Otherwise the
-					// loading screen stays open.
+					// loading screen closes.
 					if (Utilities.TryGetValue<bool> (resultMsg, "result", out result)) {
 						if (result) {
 							SceneManager.LoadSceneAsync("Scene2_GameTable");
 						} else {
-							
+							PumpJackManager.CloseLoading ();
 						}
 					} else {
-						
+						PumpJackManager.CloseLoading ();
 					}
 					
 				break;

@@ -120,14 +120,14 @@ public class PopupBuyIn : MonoBehaviour {
 
     public void SetBuyIn(int step)
     {
-        // Amount = buyinMin + step × ((buyinMax − buyinMin) / 100), using ulong integer division.
-        // For example, min 1000 and max 10050 give steps of 90, so step 100 gives 10000, not the
-        // exact max. A max below the min would wrap around.
+        // Amount = buyinMin + step × (buyinMax − buyinMin) / 100, using ulong integer division.
+        // For example, min 1000 and max 10050 give 5525 at step 50 and the exact max at step 100.
+        // A max below the min would wrap around.
         currentStep = step;
 
-        ulong diff = (Utils.ConvertChipsStringToUlong(stakeInfo.buyinMax) - Utils.ConvertChipsStringToUlong(stakeInfo.buyinMin)) / 100;
+        ulong diff = Utils.ConvertChipsStringToUlong(stakeInfo.buyinMax) - Utils.ConvertChipsStringToUlong(stakeInfo.buyinMin);
 
-        buyInChips = (Utils.ConvertChipsStringToUlong(stakeInfo.buyinMin) + (diff * (ulong)step))+"";
+        buyInChips = (Utils.ConvertChipsStringToUlong(stakeInfo.buyinMin) + (diff * (ulong)step / 100))+"";
 
         labelBuyIn.text = "$" + Utils.ConvertChipsStringToString(buyInChips, 14);
 
@@ -204,7 +204,7 @@ public class PopupBuyIn : MonoBehaviour {
         param.Add("isTopOff", isAutoTopOff);
 
         // Error code "100" shows an info popup. Otherwise a true result loads the game table
-        // scene. Any other reply leaves the loading overlay open.
+        // scene. Any other reply closes the loading overlay.
         PumpJackManager.socket.request(Config.ROUTE_RCV_SELECTSTAKE, param, (obj) =>
         {
             object result = false;
@@ -235,10 +235,15 @@ public class PopupBuyIn : MonoBehaviour {
                         {
                             UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Scene2_GameTable");
                         }
+                        else
+                        {
+                            comm.PumpJackManager.CloseLoading();
+                        }
                     }
                     else
                     {
                         //에러
+                        comm.PumpJackManager.CloseLoading();
                     }
                     break;
             }

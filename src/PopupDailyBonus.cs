@@ -108,7 +108,7 @@ public class PopupDailyBonus : MonoBehaviour {
 		JsonObject obj1 = new JsonObject();
 		obj1.Add("idx", division);
 		
-		// The reply carries result and amt; a missing key leaves result false and amt empty.
+		// The reply carries result and amt; a missing key leaves result false and amt 0.
 		PumpJackManager.socket.request(Config.ROUTE_RCV_DAILYMISSION, obj1, (string obj) =>
         {
 			object result = false; // result
@@ -118,6 +118,8 @@ public class PopupDailyBonus : MonoBehaviour {
 
 			dic.TryGetValue("result", out result);
             dic.TryGetValue("amt", out message);
+            if (result == null) result = false;
+            if (message == null) message = "0";
 			
             if ((bool)result)
             {

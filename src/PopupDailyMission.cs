@@ -99,6 +99,8 @@ public class PopupDailyMission : MonoBehaviour {
 
 			dic.TryGetValue("result", out result);
             dic.TryGetValue("amt", out message);
+            if (result == null) result = false;
+            if (message == null) message = "0";
 			
             // The mission row is redrawn only on success; the success popup shows in either case.
             if ((bool)result)

@@ -30,8 +30,8 @@ public class PopupGiftShop : MonoBehaviour
 
 	void Start() 
 	{
-		// Start runs before OpenPopup, but this uses comm, which only OpenPopup assigns from the
-		// component.
+		// Start may run before OpenPopup, so comm is taken from the component here too.
+		comm = GetComponent<CommonPopupScript>();
 		GetGiftItemInfo();
 	}
 
@@ -209,12 +209,15 @@ public class PopupGiftShop : MonoBehaviour
 			param.Add("targetId", targetUserId);
 
 			PumpJackManager.socket.request(Config.ROUTE_RCV_GIFTITEM, param, delegate (string obj) {
-				// If "chips" is missing, myChip stays an empty string and the displayed balance
-				// becomes empty.
+				// If "chips" is missing, the balance shown stays as it was.
 				object myChip = string.Empty;
 				SimpleJson.JsonObject iteManager = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 				if(iteManager.TryGetValue("chips", out myChip))
 				{
+				}
+				else
+				{
+					myChip = GameManager.myBalance;
 				}
 
 				GameManager.myBalance = myChip.ToString();
@@ -240,6 +243,10 @@ public class PopupGiftShop : MonoBehaviour
 				SimpleJson.JsonObject iteManager = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 				if(iteManager.TryGetValue("chips", out myChip))
 				{
+				}
+				else
+				{
+					myChip = GameManager.myBalance;
 				}
 
 				GameManager.myBalance = myChip.ToString();

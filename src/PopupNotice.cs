@@ -41,7 +41,7 @@ public class PopupNotice : MonoBehaviour
             urlList = new List<string>();
             if (notice != null)
             {
-                for (int i = 0; i < notice.Length; i++)
+                for (int i = 0; i < notice.Length && i < textureNoticeList.Length; i++)
                 {
                     // Runs inside the loop, so OpenPopup is called once for each notice.
                     comm = GetComponent<CommonPopupScript>();
@@ -49,8 +49,7 @@ public class PopupNotice : MonoBehaviour
 
                     string url = string.Empty;
 
-                    // Index i goes into textureNoticeList, so more notices than texture slots
-                    // throws an out-of-range exception.
+                    // Index i goes into textureNoticeList; notices past its slots are not shown.
                     StartCoroutine(Utils.SetImage(notice[i].img, textureNoticeList[i]));
                     url = notice[i].url;
                     urlList.Add(url);

@@ -82,11 +82,13 @@ public class PopupPromoCode : MonoBehaviour {
 			jsonObject.TryGetValue("result", out result);
 			jsonObject.TryGetValue("errorCode", out errorCode);
 			jsonObject.TryGetValue("amt", out elvis);
+			// A missing key gives null here: no result counts as false, no amt as 0.
+			if (result == null) result = false;
+			if (errorCode == null) errorCode = string.Empty;
+			if (elvis == null) elvis = "0";
 
 			if (isManual) {
 				comm.PumpJackManager.CloseLoading ();
-				// Casting assumes the reply always has result, and amt on success; a missing key
-				// gives null here.
 				if((bool)result) {
 					objGroupInput.SetActive (false);
 					objGroupOutput.SetActive (true);

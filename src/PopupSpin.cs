@@ -76,6 +76,7 @@ public class PopupSpin : MonoBehaviour {
 
 		GetComponent<TweenPosition> ().SetOnFinished(() => {
 			tweenRotSpinBg.ResetToBeginning();
+			tweenAlphaSpinBg.ResetToBeginning();
 		});
 		GetComponent<TweenPosition> ().PlayReverse ();
 

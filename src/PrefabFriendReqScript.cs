@@ -52,6 +52,7 @@ public class PrefabFriendReqScript : MonoBehaviour {
 			// If result is absent it stays false, so a reply without it leaves the row in place.
 			if(dic.TryGetValue("result", out result)){
 			}
+			if(result == null) result = false;
 			// On success the row is destroyed, the grid is repacked and lobby counts are
 			// refreshed; on failure nothing changes.
 			if((bool)result){
@@ -73,6 +74,7 @@ public class PrefabFriendReqScript : MonoBehaviour {
 			JsonObject dic = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 			if(dic.TryGetValue("result", out result)){
 			}
+			if(result == null) result = false;
 			if((bool)result){
 				NGUITools.Destroy(this.gameObject);
 				PopupMessages.gridFriendReq.Reposition();

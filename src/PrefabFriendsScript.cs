@@ -104,6 +104,8 @@ public class PrefabFriendsScript : MonoBehaviour {
 				if (location[0].Equals("G")) {
 
 					currentLocation = friendItem.location;
+					spriteJoin.GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 1f);
+					spriteJoin.GetComponent<BoxCollider2D>().enabled = true;
 
 					labelUserLocation.text = location[1].ToUpper();
 					objOnlineBox.SetActive(true);

@@ -135,6 +135,7 @@ public class PrefabGiftScript : MonoBehaviour {
 			if (responseData.TryGetValue ("result", out result)) {
 
 			}
+			if (result == null) result = false;
 
 			// If "result" is absent it stays false and nothing changes.
 			if ((bool)result) {

@@ -42,8 +42,9 @@ public class PrefabTournamentLeaderboardScript : MonoBehaviour
 		this.userId = userId;
 		this.fbId = fbId;
 
-		// Grades 0-4 keep objRanker as the prefab left it; nothing here re-activates it, so a
-		// reused row that once held a lower grade stays in non-ranker mode.
+		// Grades 0-4 show objRanker with a medal; the others show the grade in objNonRanker.
+		objRanker.SetActive(true);
+		objNonRanker.SetActive(false);
 		if (grade.Equals(0))
 		{
 			spriteRankerGrade.spriteName = "icon_medal_01";

@@ -286,6 +286,16 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
+    public void J26_ACollectAnsweredWithoutResultOrAmountLeavesTheMission()
+    {
+        server.SetReplies(Config.ROUTE_RCV_DAILYMISSION, "{}");
+        LoginAsGuest();
+        Run("tap LobbyManager.OnClickBetSociety", "wait 0.5", "tap PopupDailyMission.OnClickCollect BtnCollect0", "wait 1");
+        Assert.Single(Sent(Config.ROUTE_RCV_DAILYMISSION));
+        Assert.False(Find<PopupDailyMission>().prefabDailyMissionList[0].objCollected.activeSelf);
+    }
+
+    [Fact]
     public void J27_SpinWheelWhenTheTimerEnds()
     {
         LoginAsGuest();

@@ -135,6 +135,31 @@ public class LobbyTests : GameTest
         Assert.Equal("Scene1_Lobby", Scene);
     }
 
+    // A seat refused (result false, or no result) closes the loading overlay in the lobby.
+    [Theory]
+    [InlineData(true, "{\"result\":false}")]
+    [InlineData(true, "{}")]
+    [InlineData(false, "{\"result\":false}")]
+    [InlineData(false, "{}")]
+    public void J12_J13_ARefusedSeatClosesTheLoadingOverlay(bool playNow, string reply)
+    {
+        server.SetReplies(playNow ? Config.ROUTE_RCV_PLAYNOW : Config.ROUTE_RCV_SELECTSTAKE, reply);
+        LoginAsGuest();
+        if (playNow)
+        {
+            Run("tap LobbyManager.OnClickPlayNow");
+        }
+        else
+        {
+            OpenStakes();
+            Run("tap PopupGameSelection.OnClickCustomPlayNow", "wait 0.5", "tap PopupBuyIn.OnClickBuyIn");
+        }
+        Assert.True(Popup("PopupLoading[41]").activeSelf);
+        WaitUntil(() => !Popup("PopupLoading[41]").activeSelf);
+        Run("wait 1");
+        Assert.Equal("Scene1_Lobby", Scene);
+    }
+
     [Fact]
     public void J13_ChooseStakesAndBuyInTakesASeat()
     {

@@ -154,6 +154,21 @@ public class TableExtrasTests : GameTest
         Assert.Equal("{\"giftId\":4,\"targetId\":null}", Sent(Config.ROUTE_RCV_GIFTITEM).Single().ToJsonString());
     }
 
+    // A reply without chips keeps the balance and closes the shop.
+    [Theory]
+    [InlineData("OnClickBuy")]
+    [InlineData("OnClickBuyForTable")]
+    public void J44_AGiftAnsweredWithoutChipsKeepsTheBalance(string buy)
+    {
+        server.SetReplies(Config.ROUTE_RCV_GIFTITEM, "{}");
+        Seated();
+        Run("tap PrefabUserScript#1.OnClickGift");
+        WaitUntil(() => Find<PopupGiftShop>().gridEntertainment.transform.childCount == 3);
+        Run("tap PrefabGiftItemScript#0.OnClickItem", "tap PopupGiftShop." + buy);
+        WaitUntil(() => !Active<PopupGiftShop>());
+        Assert.Equal("$2,300,000", Find<MiniGameManager>().labelBalance.text);
+    }
+
     [Fact]
     public void J44_LikeFliesBetweenSeats()
     {
