@@ -138,8 +138,8 @@ public class LobbyManager : MonoBehaviour {
 	public void RefreshLobbyInfo(bool isReloaded, Action cb) {
 		// Each flag is set by its own response. cb runs once, from whichever response arrives
 		// second, whatever their order.
-		bool isDoneReqA = false;
-		bool isDoneReqB = false;
+		bool isMyInfoDone = false;
+		bool isIapDone = false;
 
 		//광고 확인
 		if (Advertisement.IsReady("rewardedVideo")) {
@@ -186,7 +186,7 @@ public class LobbyManager : MonoBehaviour {
 		});
 
 		PumpJackManager.socket.request (Config.ROUTE_GET_MYINFO, null, delegate(string obj) {
-			isDoneReqA = true;
+			isMyInfoDone = true;
 
 			Config.USER = Serializer.Deserialize<JsonClass.UserInfo>(obj);
 
@@ -194,7 +194,7 @@ public class LobbyManager : MonoBehaviour {
 
 			// At this point cb may run before the spin labels and the daily bonus popup below are
 			// set up.
-			if (isDoneReqA && isDoneReqB && cb != null) {
+			if (isMyInfoDone && isIapDone && cb != null) {
 				cb ();
 			}
 
@@ -208,13 +208,13 @@ public class LobbyManager : MonoBehaviour {
 		});
 
 		PumpJackManager.socket.request (Config.ROUTE_GET_IAP, null, delegate(string obj) {
-			isDoneReqB = true;
+			isIapDone = true;
 
 			JsonClass.IapInfo[] iapInfo = Serializer.Deserialize<JsonClass.IapInfo[]>(obj);
 
 			PumpJackManager.PopupChipStore.SetChipStore(iapInfo);
 
-			if (isDoneReqA && isDoneReqB && cb != null) {
+			if (isMyInfoDone && isIapDone && cb != null) {
 				cb ();
 			}
 		});

@@ -150,7 +150,7 @@ public class PumpJackManager : MonoBehaviour
                     return;
                 }
 
-                SimpleJson.JsonObject jsonObj = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(response.DataAsText);
+                JsonObject jsonObj = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(response.DataAsText);
                 object host = null;
                 object port = 0;
                 object errorCode = string.Empty;
@@ -273,7 +273,7 @@ public class PumpJackManager : MonoBehaviour
         }
         else
         {
-            SimpleJson.JsonObject jsonObj = new SimpleJson.JsonObject();
+            JsonObject jsonObj = new JsonObject();
             jsonObj.Add("userId", userId);
             jsonObj.Add("accessToken", accessToken);
             jsonObj.Add("platform", Config.CLIENT_PLATFORM);
@@ -292,7 +292,7 @@ public class PumpJackManager : MonoBehaviour
             {
                 doExUserLogin = false;
 
-                SimpleJson.JsonObject jso = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
+                JsonObject jso = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
                 object errorCode = 0;
                 jso.TryGetValue("errorCode", out errorCode);
                 if (errorCode != null)
@@ -319,7 +319,7 @@ public class PumpJackManager : MonoBehaviour
                 }
                 else
                 {
-                    Config.USER = EasyJSON.Serializer.Deserialize<JsonClass.UserInfo>(obj);
+                    Config.USER = Serializer.Deserialize<JsonClass.UserInfo>(obj);
                     AvoEx.EncryptPrefs.SetString("AccessToken", Config.USER.accessToken);
                     if (cb != null)
                     {
@@ -461,7 +461,6 @@ public class PumpJackManager : MonoBehaviour
     public void CloseLineNotice()
     {
         GameObject PopupLineNotice = GameObject.Find("GroupPopup").transform.FindChild("PopupLineNotice[42]").gameObject;
-        UILabel labelMessage = GameObject.Find("GroupPopup").transform.FindChild("PopupLineNotice[42]").FindChild("Label").GetComponent<UILabel>();
 
         PopupLineNotice.SetActive(false);
         PopupLineNotice.GetComponent<TweenAlpha>().ResetToBeginning();

@@ -35,14 +35,12 @@ public class Utils{
         {
             using (var cs = new CryptoStream(ms, encrypt, CryptoStreamMode.Write))
             {
-                byte[] xXml = Encoding.UTF8.GetBytes(Input);
-                cs.Write(xXml, 0, xXml.Length);
+                byte[] inputBytes = Encoding.UTF8.GetBytes(Input);
+                cs.Write(inputBytes, 0, inputBytes.Length);
             }
             xBuff = ms.ToArray();
         }
-        String Output = Convert.ToBase64String(xBuff);
-
-        return Output;
+        return Convert.ToBase64String(xBuff);
     }
 
     public static string AESDecrypt256(string Input, string key)
@@ -60,15 +58,14 @@ public class Utils{
         {
             using (var cs = new CryptoStream(ms, decrypt, CryptoStreamMode.Write))
             {
-                byte[] xXml = Convert.FromBase64String(Input);
-                cs.Write(xXml, 0, xXml.Length);
+                byte[] inputBytes = Convert.FromBase64String(Input);
+                cs.Write(inputBytes, 0, inputBytes.Length);
             }
 
             xBuff = ms.ToArray();
         }
 
-        String Output = Encoding.UTF8.GetString(xBuff);
-        return Output;
+        return Encoding.UTF8.GetString(xBuff);
     }
 
     public static string GetTwoPositionInteger(int number)
@@ -213,7 +210,7 @@ public class Utils{
 
     public static string ConvertChipsStringToString(string chips, int digitNum)
     {
-        ulong gap = System.Convert.ToUInt64(chips);
+        ulong amount = Convert.ToUInt64(chips);
 
         ulong smallestValue = 1;
         for (int i = 0; i < digitNum; i++)
@@ -221,58 +218,57 @@ public class Utils{
             smallestValue *= 10;
         }
 
-        if (gap < smallestValue)
+        if (amount < smallestValue)
         {
-            return string.Format("{0:N0}", gap);
+            return string.Format("{0:N0}", amount);
         }
-        else if (gap < 1000)
+        else if (amount < 1000)
         {
-            return gap.ToString();
+            return amount.ToString();
         }
-        else if (gap < 10000)
+        else if (amount < 10000)
         {
-            return string.Format("{0:#,.##}K", (gap - 5));
+            return string.Format("{0:#,.##}K", (amount - 5));
         }
-        else if (gap < 100000)
+        else if (amount < 100000)
         {
-            return string.Format("{0:#,.#}K", (gap - 50));
+            return string.Format("{0:#,.#}K", (amount - 50));
         }
-        else if (gap < 1000000)
+        else if (amount < 1000000)
         {
-            return string.Format("{0:#,.}K", (gap - 500));
+            return string.Format("{0:#,.}K", (amount - 500));
         }
-        else if (gap < 10000000)
+        else if (amount < 10000000)
         {
-            return string.Format("{0:#,,.##}M", (gap - 5000));
+            return string.Format("{0:#,,.##}M", (amount - 5000));
         }
-        else if (gap < 100000000)
+        else if (amount < 100000000)
         {
-            return string.Format("{0:#,,.#}M", (gap - 50000));
+            return string.Format("{0:#,,.#}M", (amount - 50000));
         }
-        else if (gap < 1000000000)
+        else if (amount < 1000000000)
         {
-            return string.Format("{0:#,,.}M", (gap - 500000));
+            return string.Format("{0:#,,.}M", (amount - 500000));
         }
         else
         {
-            return string.Format("{0:#,,,.##}B", (gap - 5000000));
+            return string.Format("{0:#,,,.##}B", (amount - 5000000));
         }
     }
 
     public static ulong ConvertChipsStringToUlong(string chips)
     {
-        return System.Convert.ToUInt64(chips);
+        return Convert.ToUInt64(chips);
     }
 
     public static string ConvertTimeStampToString(int timestamp)
     {
         CultureInfo myCulture = new CultureInfo("en-US");
-        System.DateTime s_dt = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-        s_dt = s_dt.AddSeconds(timestamp);
-        int day = s_dt.Day;
+        DateTime date = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+        date = date.AddSeconds(timestamp);
+        int day = date.Day;
         string suffix = (day % 10 == 1 && day != 11) ? "st" : (day % 10 == 2 && day != 12) ? "nd" : (day % 10 == 3 && day != 13) ? "rd" : "th";
-        string s_date = s_dt.ToString("MMM, d", myCulture) + suffix + " " + s_dt.ToString("yyyy", myCulture);
-        return s_date;
+        return date.ToString("MMM, d", myCulture) + suffix + " " + date.ToString("yyyy", myCulture);
     }
 
     public static void ClearGridList(GameObject gridObj)
