@@ -63,15 +63,15 @@ public class GameManager : MonoBehaviour
     public List<JsonClass.PokerUser> cardDealingArray;
     public List<string> u_card;
 
-    public UnityEngine.GameObject prefabGiftItemOnTable;
-    public UnityEngine.GameObject prefabLikeItemOnTable;
+    public GameObject prefabGiftItemOnTable;
+    public GameObject prefabLikeItemOnTable;
 
-    public UnityEngine.GameObject objGroupWordAndEmoticon;
+    public GameObject objGroupWordAndEmoticon;
 
-    public UnityEngine.GameObject objWord1;
-    public UnityEngine.GameObject objWord2;
+    public GameObject objWord1;
+    public GameObject objWord2;
 
-    public UnityEngine.GameObject objDealerMent;
+    public GameObject objDealerMent;
     public UILabel labelDealerMent;
     public UILabel labelTipAmt;
 
@@ -144,21 +144,21 @@ public class GameManager : MonoBehaviour
 		// One message per keyboard session. The keyboard is dropped whether or not anything was
 		// sent.
 		if (keyboard != null && keyboard.done) {
-			string ttext = keyboard.text.Trim ();
+			string trimmedText = keyboard.text.Trim ();
 			// Blank input is checked after trimming, but the text sent is the untrimmed text cut
 			// to at most 30 characters.
-			if (ttext != string.Empty) {
-				string ttt = "";
+			if (trimmedText != string.Empty) {
+				string textToSend = "";
 				if (keyboard.text.Length >= 30) {
-					ttt = keyboard.text.Substring (0, 30);
+					textToSend = keyboard.text.Substring (0, 30);
 				} else {
-					ttt = keyboard.text.Substring (0, keyboard.text.Length);
+					textToSend = keyboard.text.Substring (0, keyboard.text.Length);
 				}
 
 				JsonObject param = new JsonObject ();
 				param.Add ("src", Config.USER.userId);
 				param.Add ("type", "C");
-				param.Add ("msg", ttt);
+				param.Add ("msg", textToSend);
 
 				PumpJackManager.socket.notify (Config.ROUTE_RCV_ONCHAT, param);
 
@@ -190,8 +190,8 @@ public class GameManager : MonoBehaviour
                 spriteNetworkStatueList[1].gameObject.SetActive(true);
                 spriteNetworkStatueList[2].gameObject.SetActive(true);
                 spriteNetworkStatueList[3].gameObject.SetActive(true);
-                spriteNetworkStatueList[0].color = new Color(1.0f, 1.0f, 1.0f); ;
-                spriteNetworkStatueList[1].color = new Color(1.0f, 1.0f, 1.0f); ;
+                spriteNetworkStatueList[0].color = new Color(1.0f, 1.0f, 1.0f);
+                spriteNetworkStatueList[1].color = new Color(1.0f, 1.0f, 1.0f);
             }
             else if (gapMilli < 400.0)
             {
@@ -199,8 +199,8 @@ public class GameManager : MonoBehaviour
                 spriteNetworkStatueList[1].gameObject.SetActive(true);
                 spriteNetworkStatueList[2].gameObject.SetActive(true);
                 spriteNetworkStatueList[3].gameObject.SetActive(false);
-                spriteNetworkStatueList[0].color = new Color(1.0f, 1.0f, 1.0f); ;
-                spriteNetworkStatueList[1].color = new Color(1.0f, 1.0f, 1.0f); ;
+                spriteNetworkStatueList[0].color = new Color(1.0f, 1.0f, 1.0f);
+                spriteNetworkStatueList[1].color = new Color(1.0f, 1.0f, 1.0f);
             }
             else
             {
@@ -208,8 +208,8 @@ public class GameManager : MonoBehaviour
                 spriteNetworkStatueList[1].gameObject.SetActive(true);
                 spriteNetworkStatueList[2].gameObject.SetActive(false);
                 spriteNetworkStatueList[3].gameObject.SetActive(false);
-                spriteNetworkStatueList[0].color = new Color(1.0f, 81.0f / 255.0f, 81.0f / 255.0f); ;
-                spriteNetworkStatueList[1].color = new Color(1.0f, 81.0f / 255.0f, 81.0f / 255.0f); ;
+                spriteNetworkStatueList[0].color = new Color(1.0f, 81.0f / 255.0f, 81.0f / 255.0f);
+                spriteNetworkStatueList[1].color = new Color(1.0f, 81.0f / 255.0f, 81.0f / 255.0f);
             }
 
         });
@@ -368,9 +368,9 @@ public class GameManager : MonoBehaviour
         SoundsManager soundsManager = GameObject.Find("SoundsManager").GetComponent<SoundsManager>();
         soundsManager.PlayAudioRaiseMax();
 
-        GetUserObject(userId.ToString()).SetMark(false, null);
+        GetUserObject(userId).SetMark(false, null);
         ClearProgress();
-        GetUserObject(userId.ToString()).SetBettingTime(true, leftTimeToInt);
+        GetUserObject(userId).SetBettingTime(true, leftTimeToInt);
         btnFold.OnBtn();
 
         if (showCheck)
@@ -1044,7 +1044,7 @@ public class GameManager : MonoBehaviour
         // 쇼다운(승자에게 이펙트 표시)
         PumpJackManager.socket.On(Config.EVT_ON_OPENCARD, (obj) =>
         {
-            userCardList = Serializer.Deserialize<JsonClass.ResultCards[]>((string)obj);
+            userCardList = Serializer.Deserialize<JsonClass.ResultCards[]>(obj);
 
             for (int i = 0; i < userCardList.Length; i++)
             {
@@ -1060,7 +1060,7 @@ public class GameManager : MonoBehaviour
         {
             DisableAllBtn();
 
-            showDownInfo = Serializer.Deserialize<JsonClass.ShowDownInfo>((string)obj);
+            showDownInfo = Serializer.Deserialize<JsonClass.ShowDownInfo>(obj);
 
             // The showdown marker appears only when more than one player's cards are in the
             // result.
@@ -1544,7 +1544,7 @@ public class GameManager : MonoBehaviour
 
 
         PumpJackManager.socket.On(Config.EVT_ON_TOURNAMENTRESULT, (obj) => {
-            JsonClass.TournamentResult result = Serializer.Deserialize<JsonClass.TournamentResult>((string)obj);
+            JsonClass.TournamentResult result = Serializer.Deserialize<JsonClass.TournamentResult>(obj);
             this.PumpJackManager.PopupTournamentResult.OpenPopup(result);
         } );
         
@@ -1775,8 +1775,8 @@ public class GameManager : MonoBehaviour
             PumpJackManager.socket.request(Config.ROUTE_RCV_ONTIP, _params, (obj) =>
             {
                 object chips = string.Empty;
-                JsonObject die = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
-                if (die.TryGetValue("chips", out chips))
+                JsonObject reply = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
+                if (reply.TryGetValue("chips", out chips))
                 {
                 }
 
@@ -1789,7 +1789,7 @@ public class GameManager : MonoBehaviour
 
     public void OnClickChat()
     {
-        keyboard =  UnityEngine.TouchScreenKeyboard.Open("", TouchScreenKeyboardType.Default, false, false, false);
+        keyboard =  TouchScreenKeyboard.Open("", TouchScreenKeyboardType.Default, false, false, false);
     }
 
     public void OnClickEmoticon()

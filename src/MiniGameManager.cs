@@ -98,17 +98,17 @@ public class MiniGameManager : MonoBehaviour {
                         {
                             highLightFlag = false;
                             objPlayerWin.SetActive(true);
-                            spritePlayerBox.color = new UnityEngine.Color(1f, 1f, 1f);
-                            spritePlayerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-                            spritePlayerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+                            spritePlayerBox.color = new Color(1f, 1f, 1f);
+                            spritePlayerBettingBoxL.color = new Color(1f, 1f, 1f);
+                            spritePlayerBettingBoxR.color = new Color(1f, 1f, 1f);
                         }
                         else
                         {
                             highLightFlag = true;
                             objPlayerWin.SetActive(true);
-                            spritePlayerBox.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                            spritePlayerBettingBoxL.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                            spritePlayerBettingBoxR.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
+                            spritePlayerBox.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                            spritePlayerBettingBoxL.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                            spritePlayerBettingBoxR.color = new Color(1.0f, 0.28627452f, 0.003921569f);
                         }
                         break;
                     case "B":
@@ -116,17 +116,17 @@ public class MiniGameManager : MonoBehaviour {
                         {
                             highLightFlag = false;
                             objBankerWin.SetActive(true);
-                            spriteBankerBox.color = new UnityEngine.Color(1f, 1f, 1f);
-                            spriteBankerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-                            spriteBankerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+                            spriteBankerBox.color = new Color(1f, 1f, 1f);
+                            spriteBankerBettingBoxL.color = new Color(1f, 1f, 1f);
+                            spriteBankerBettingBoxR.color = new Color(1f, 1f, 1f);
                         }
                         else
                         {
                             highLightFlag = true;
                             objBankerWin.SetActive(true);
-                            spriteBankerBox.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                            spriteBankerBettingBoxL.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                            spriteBankerBettingBoxR.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
+                            spriteBankerBox.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                            spriteBankerBettingBoxL.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                            spriteBankerBettingBoxR.color = new Color(1.0f, 0.28627452f, 0.003921569f);
                         }
                         break;
                     case "T":
@@ -134,15 +134,15 @@ public class MiniGameManager : MonoBehaviour {
                         {
                             highLightFlag = false;
                             objTieWin.SetActive(true);
-                            spriteTieBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-                            spriteTieBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+                            spriteTieBettingBoxL.color = new Color(1f, 1f, 1f);
+                            spriteTieBettingBoxR.color = new Color(1f, 1f, 1f);
                         }
                         else
                         {
                             highLightFlag = true;
                             objTieWin.SetActive(true);
-                            spriteTieBettingBoxL.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                            spriteTieBettingBoxR.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
+                            spriteTieBettingBoxL.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                            spriteTieBettingBoxR.color = new Color(1.0f, 0.28627452f, 0.003921569f);
                         }
                         break;
                 }
@@ -233,14 +233,14 @@ public class MiniGameManager : MonoBehaviour {
 
     public void InitBettingBox()
     {
-        spritePlayerBox.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteBankerBox.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteTieBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteTieBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
-        spritePlayerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-        spritePlayerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteBankerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteBankerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+        spritePlayerBox.color = new Color(1f, 1f, 1f);
+        spriteBankerBox.color = new Color(1f, 1f, 1f);
+        spriteTieBettingBoxL.color = new Color(1f, 1f, 1f);
+        spriteTieBettingBoxR.color = new Color(1f, 1f, 1f);
+        spritePlayerBettingBoxL.color = new Color(1f, 1f, 1f);
+        spritePlayerBettingBoxR.color = new Color(1f, 1f, 1f);
+        spriteBankerBettingBoxL.color = new Color(1f, 1f, 1f);
+        spriteBankerBettingBoxR.color = new Color(1f, 1f, 1f);
     }
 
     /**
@@ -289,10 +289,10 @@ public class MiniGameManager : MonoBehaviour {
     */
     public void SetNotEnoughChips()
     {
-        labelBalance.color = new UnityEngine.Color(1f, 0f, 0f);
+        labelBalance.color = new Color(1f, 0f, 0f);
         objBalance.GetComponent<TweenPosition>().SetOnFinished(() =>
         {
-            labelBalance.color = new UnityEngine.Color(1f, 1f, 1f);
+            labelBalance.color = new Color(1f, 1f, 1f);
             objBalance.GetComponent<TweenPosition>().ResetToBeginning();
         });
         objBalance.GetComponent<TweenPosition>().PlayForward();
@@ -311,8 +311,8 @@ public class MiniGameManager : MonoBehaviour {
                 bettedTie += selectedChip;
                 labelTie.text = Utils.ConvertChipsStringToString(bettedTie.ToString(), 4);
 
-                spriteTieBettingBoxL.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                spriteTieBettingBoxR.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
+                spriteTieBettingBoxL.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                spriteTieBettingBoxR.color = new Color(1.0f, 0.28627452f, 0.003921569f);
 
                 // Shown balance = real balance minus all bets. For example, 5000 with 1000 on tie
                 // and 2000 on banker shows 2000.
@@ -345,11 +345,11 @@ public class MiniGameManager : MonoBehaviour {
                 bettedBanker += selectedChip;
                 labelBanker.text = Utils.ConvertChipsStringToString(bettedBanker.ToString(), 4);
 
-                spriteBankerBettingBoxL.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                spriteBankerBettingBoxR.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
+                spriteBankerBettingBoxL.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                spriteBankerBettingBoxR.color = new Color(1.0f, 0.28627452f, 0.003921569f);
 
-                spritePlayerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-                spritePlayerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+                spritePlayerBettingBoxL.color = new Color(1f, 1f, 1f);
+                spritePlayerBettingBoxR.color = new Color(1f, 1f, 1f);
 
 
                 var balance = Utils.ConvertChipsStringToUlong(GameManager.myBalance) - (bettedTie + bettedBanker + bettedPlayer);
@@ -376,11 +376,11 @@ public class MiniGameManager : MonoBehaviour {
                 labelPlayer.text = Utils.ConvertChipsStringToString(bettedPlayer.ToString(), 4);
 
 
-                spritePlayerBettingBoxL.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
-                spritePlayerBettingBoxR.color = new UnityEngine.Color(1.0f, 0.28627452f, 0.003921569f);
+                spritePlayerBettingBoxL.color = new Color(1.0f, 0.28627452f, 0.003921569f);
+                spritePlayerBettingBoxR.color = new Color(1.0f, 0.28627452f, 0.003921569f);
 
-                spriteBankerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-                spriteBankerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+                spriteBankerBettingBoxL.color = new Color(1f, 1f, 1f);
+                spriteBankerBettingBoxR.color = new Color(1f, 1f, 1f);
 
                 var balance = Utils.ConvertChipsStringToUlong(GameManager.myBalance) - (bettedTie + bettedBanker + bettedPlayer);
                 SetBalance(balance.ToString());
@@ -424,12 +424,12 @@ public class MiniGameManager : MonoBehaviour {
         bettedPlayer = 0;
         
         
-        spriteTieBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteTieBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
-        spritePlayerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-        spritePlayerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteBankerBettingBoxL.color = new UnityEngine.Color(1f, 1f, 1f);
-        spriteBankerBettingBoxR.color = new UnityEngine.Color(1f, 1f, 1f);
+        spriteTieBettingBoxL.color = new Color(1f, 1f, 1f);
+        spriteTieBettingBoxR.color = new Color(1f, 1f, 1f);
+        spritePlayerBettingBoxL.color = new Color(1f, 1f, 1f);
+        spritePlayerBettingBoxR.color = new Color(1f, 1f, 1f);
+        spriteBankerBettingBoxL.color = new Color(1f, 1f, 1f);
+        spriteBankerBettingBoxR.color = new Color(1f, 1f, 1f);
 
         SetBalance(GameManager.myBalance);
         SetWager();
@@ -606,48 +606,48 @@ public class MiniGameManager : MonoBehaviour {
     /// </summary>
     public void CalcHands(string division, string card)
     {
-        int tmp = 0;
+        int cardPoint = 0;
 
         switch (card.Substring(0, 1))
         {
             case "A":
-                tmp = 1;
+                cardPoint = 1;
                 break;
             case "2":
-                tmp = 2;
+                cardPoint = 2;
                 break;
             case "3":
-                tmp = 3;
+                cardPoint = 3;
                 break;
             case "4":
-                tmp = 4;
+                cardPoint = 4;
                 break;
             case "5":
-                tmp = 5;
+                cardPoint = 5;
                 break;
             case "6":
-                tmp = 6;
+                cardPoint = 6;
                 break;
             case "7":
-                tmp = 7;
+                cardPoint = 7;
                 break;
             case "8":
-                tmp = 8;
+                cardPoint = 8;
                 break;
             case "9":
-                tmp = 9;
+                cardPoint = 9;
                 break;
             case "T":
-                tmp = 0;
+                cardPoint = 0;
                 break;
             case "J":
-                tmp = 0;
+                cardPoint = 0;
                 break;
             case "Q":
-                tmp = 0;
+                cardPoint = 0;
                 break;
             case "K":
-                tmp = 0;
+                cardPoint = 0;
                 break;
         }
 
@@ -655,12 +655,12 @@ public class MiniGameManager : MonoBehaviour {
         switch (division)
         {
             case "P":
-                playerSum += tmp;
+                playerSum += cardPoint;
                 playerSum = playerSum % 10;
                 labelPlayerScore.text = playerSum.ToString();
                 break;
             case "B":
-                bankerSum += tmp;
+                bankerSum += cardPoint;
                 bankerSum = bankerSum % 10;
                 labelBankerScore.text = bankerSum.ToString();
                 break;

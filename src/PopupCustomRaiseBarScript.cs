@@ -30,10 +30,9 @@ public class PopupCustomRaiseBarScript : MonoBehaviour {
 	
 	public bool OnClickedCustomRaiseBtn() {
 		
-		Vector3 temp = this.transform.localPosition;
 		// The bar counts as hidden only when its x is exactly 250, so an open leaves it at the
 		// minimum and any other position closes it.
-		if (temp.x.Equals(250f)) {
+		if (transform.localPosition.x.Equals(250f)) {
 			sliderCustomRaise.value = 0;
 			GetComponent<TweenPosition>().PlayForward();
 			return true;

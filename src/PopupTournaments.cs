@@ -215,55 +215,55 @@ public class PopupTournaments : MonoBehaviour {
     /// <summary>
     /// Maps a slider step to a buy-in tier: step 0 and 1 both use the first buy-in for one ring,
     /// steps 2, 3 and 4 use the next buy-ins for 3, 5 and 7 rings. A step outside 0 to 4 leaves
-    /// chipStep at 0, so every ring is greyed out and every prize shows as zero.
+    /// ringCnt at 0, so every ring is greyed out and every prize shows as zero.
     /// </summary>
     public void SetRings(int ringStep)
     {
         currentRingStep = ringStep;
 
         string BuyInString = string.Empty;
-        int chipStep = 0;
+        int ringCnt = 0;
         
         switch (ringStep)
         {
             // Step 0 costs the same as step 1 but shows the prompt text in place of a ring count.
             case 0:
-                chipStep = 1;
+                ringCnt = 1;
                 labelBuyIn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[0], 3);
                 labelRound1Btn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[0], 3);
-                currentRingCnt = chipStep;
+                currentRingCnt = ringCnt;
                 labelSliderChangeMent.text = Localization.Get("Translation_11");
                 BuyInString = tournamentInfo[currentTournamentIdx].buyInList[0];
                 break;
             case 1:
-                chipStep = 1;
+                ringCnt = 1;
                 labelBuyIn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[0], 3);
                 labelRound1Btn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[0], 3);
-                currentRingCnt = chipStep;
+                currentRingCnt = ringCnt;
                 labelSliderChangeMent.text = "YOU'LL GET " + currentRingCnt + " RING(S)";
                 BuyInString = tournamentInfo[currentTournamentIdx].buyInList[0];
                 break;
             case 2:
-                chipStep = 3;
+                ringCnt = 3;
                 labelBuyIn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[1], 3);
                 labelRound1Btn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[1], 3);
-                currentRingCnt = chipStep;
+                currentRingCnt = ringCnt;
                 labelSliderChangeMent.text = "YOU'LL GET " + currentRingCnt + " RING(S)";
                 BuyInString = tournamentInfo[currentTournamentIdx].buyInList[1];
                 break;
             case 3:
-                chipStep = 5;
+                ringCnt = 5;
                 labelBuyIn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[2], 3);
                 labelRound1Btn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[2], 3);
-                currentRingCnt = chipStep;
+                currentRingCnt = ringCnt;
                 labelSliderChangeMent.text = "YOU'LL GET " + currentRingCnt + " RING(S)";
                 BuyInString = tournamentInfo[currentTournamentIdx].buyInList[2];
                 break;
             case 4:
-                chipStep = 7;
+                ringCnt = 7;
                 labelBuyIn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[3], 3);
                 labelRound1Btn.text = "$" + Utils.ConvertChipsStringToString(tournamentInfo[currentTournamentIdx].buyInList[3], 3);
-                currentRingCnt = chipStep;
+                currentRingCnt = ringCnt;
                 labelSliderChangeMent.text = "YOU'LL GET " + currentRingCnt + " RING(S)";
                 BuyInString = tournamentInfo[currentTournamentIdx].buyInList[3];
                 break;
@@ -273,7 +273,7 @@ public class PopupTournaments : MonoBehaviour {
         // least seven entries.
         for (int i = 0; i < 7; i++)
         {
-            if (chipStep > i)
+            if (ringCnt > i)
             {
                 spriteRingList[i].color = new Color(172f / 255f, 1, 65f / 255f);
             } else
@@ -284,7 +284,7 @@ public class PopupTournaments : MonoBehaviour {
 
         // Prizes are per ring, so each place's prize is multiplied by the ring count; a base prize
         // of 1000 at the 5-ring tier shows as 5000.
-        ulong chipForSet = Convert.ToUInt64(chipStep);
+        ulong chipForSet = Convert.ToUInt64(ringCnt);
 
         // Only the first three places have labels; any further entries in a round's prize list are
         // ignored.
@@ -466,10 +466,10 @@ public class PopupTournaments : MonoBehaviour {
     {
         comm.PumpJackManager.OpenLoading();
 
-        JsonObject rcvPacket = new JsonObject();
-        rcvPacket.Add("city", cityName);
+        JsonObject requestPacket = new JsonObject();
+        requestPacket.Add("city", cityName);
 
-        PumpJackManager.socket.request(Config.ROUTE_GET_TOURNAMENTLEADERS, rcvPacket, (obj) =>
+        PumpJackManager.socket.request(Config.ROUTE_GET_TOURNAMENTLEADERS, requestPacket, (obj) =>
         {
             comm.PumpJackManager.CloseLoading();
 
@@ -588,12 +588,12 @@ public class PopupTournaments : MonoBehaviour {
     {
         comm.PumpJackManager.OpenLoading();
         
-        JsonObject rcvPacket = new JsonObject();
-        rcvPacket.Add("tournamentName", tournamentInfo[currentTournamentIdx].name);
-        rcvPacket.Add("round", 1);
-        rcvPacket.Add("betRingCnt", currentRingCnt);
+        JsonObject requestPacket = new JsonObject();
+        requestPacket.Add("tournamentName", tournamentInfo[currentTournamentIdx].name);
+        requestPacket.Add("round", 1);
+        requestPacket.Add("betRingCnt", currentRingCnt);
         
-        PumpJackManager.socket.request(Config.ROUTE_RCV_PLAYTOURNAMENT, rcvPacket, (obj) =>
+        PumpJackManager.socket.request(Config.ROUTE_RCV_PLAYTOURNAMENT, requestPacket, (obj) =>
         {
             bool result = false;
             // A missing or null error code becomes an empty string, so it falls to the default
@@ -638,11 +638,11 @@ public class PopupTournaments : MonoBehaviour {
     {
         comm.PumpJackManager.OpenLoading();
 
-        JsonObject rcvPacket = new JsonObject();
-        rcvPacket.Add("tournamentName", tournamentInfo[currentTournamentIdx].name);
-        rcvPacket.Add("round", 2);
+        JsonObject requestPacket = new JsonObject();
+        requestPacket.Add("tournamentName", tournamentInfo[currentTournamentIdx].name);
+        requestPacket.Add("round", 2);
         
-        PumpJackManager.socket.request(Config.ROUTE_RCV_PLAYTOURNAMENT, rcvPacket, (obj) =>
+        PumpJackManager.socket.request(Config.ROUTE_RCV_PLAYTOURNAMENT, requestPacket, (obj) =>
         {
             bool result = false;
             object errorCode = string.Empty;

@@ -62,22 +62,22 @@ public class PotChipManager : MonoBehaviour {
 		int maxIdx = 10;
 		for(int i=0; i<potList.Count; i++){
 			for(int m=0; m<potList[i].Length; m++){
-				List<GameObject> chipTime = new List<GameObject>();
+				List<GameObject> winnerChips = new List<GameObject>();
 				float chipIntervalSec = intervalSec;
 				for(int j=0; j<maxIdx; j++){
-					chipTime.Add(NGUITools.AddChild(gridPot.gameObject, prafabPotWinnerChip.gameObject));
-					chipTime[j].GetComponent<PrefabTablePotWinnerChipScript>().objGameManager = GameManager;
-					chipTime[j].GetComponent<PrefabTablePotWinnerChipScript>().chipAmt = potList[i][m].gainAmt;
-					chipTime[j].GetComponent<PrefabTablePotWinnerChipScript>().userId = potList[i][m].userId;
+					winnerChips.Add(NGUITools.AddChild(gridPot.gameObject, prafabPotWinnerChip.gameObject));
+					winnerChips[j].GetComponent<PrefabTablePotWinnerChipScript>().objGameManager = GameManager;
+					winnerChips[j].GetComponent<PrefabTablePotWinnerChipScript>().chipAmt = potList[i][m].gainAmt;
+					winnerChips[j].GetComponent<PrefabTablePotWinnerChipScript>().userId = potList[i][m].userId;
 					if(potList[i][m].isMainPot){//메인팟일때
 						// A winner whose userId matches no seat makes GetUserObject return null
 						// and this line throw.
-						chipTime[j].GetComponent<PrefabTablePotWinnerChipScript>().SetChips(j, moveSpeed, chipIntervalSec, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.x, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.y);
+						winnerChips[j].GetComponent<PrefabTablePotWinnerChipScript>().SetChips(j, moveSpeed, chipIntervalSec, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.x, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.y);
 					}else{
-						chipTime[j].GetComponent<PrefabTablePotWinnerChipScript>().SetChips(j, moveSpeed, chipIntervalSec, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.x, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.y);
+						winnerChips[j].GetComponent<PrefabTablePotWinnerChipScript>().SetChips(j, moveSpeed, chipIntervalSec, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.x, GetUserObject(potList[i][m].userId).gameObject.transform.localPosition.y);
 					}
 					chipIntervalSec += 0.1f;
-					potChipList.Add(chipTime[j]);
+					potChipList.Add(winnerChips[j]);
 				}
 			}
 			intervalSec += seqIntervalSec;

@@ -87,9 +87,7 @@ public class PrefabTableCardScript : MonoBehaviour {
 			gameObject.GetComponent<TweenScale>().duration = 0.01f;
 		}
 
-		EventDelegate.Callback cb = callBack;
-
-		EventDelegate ev = new EventDelegate(cb);
+		EventDelegate ev = new EventDelegate(callBack);
 		// oneShot removes the callback after it fires, so later tween finishes do not call it
 		// again.
 		ev.oneShot = true;

@@ -596,10 +596,10 @@ public class PrefabUserScript : MonoBehaviour
 				objBettingInfo_label.GetComponent<TweenScale>().duration = 0.001f;
 			}
 			
-			Vector3 newScale = objBettingInfo_label.transform.localScale;
+			Vector3 labelScale = objBettingInfo_label.transform.localScale;
 			// Plays only from fully hidden (x scale 0), so repeated bets do not restart the
 			// pop-in.
-			if (newScale.x.Equals(0))
+			if (labelScale.x.Equals(0))
 			{
 				objBettingInfo_label.GetComponent<TweenScale>().PlayForward();
 			}
@@ -610,9 +610,9 @@ public class PrefabUserScript : MonoBehaviour
 			{
 				objBettingInfo_label.GetComponent<TweenScale>().duration = 0.2f;
 	
-				Vector3 newScale = objBettingInfo_label.transform.localScale;
+				Vector3 labelScale = objBettingInfo_label.transform.localScale;
 				// Shrinks only when fully shown; a half-scaled box is left as is.
-				if (newScale.x.Equals(1))
+				if (labelScale.x.Equals(1))
 				{
 					objBettingInfo_label.GetComponent<TweenScale>().PlayReverse();
 				}
