@@ -78,19 +78,19 @@ public class PopupBuyIn : MonoBehaviour {
             GameObject.Find("SoundsManager").GetComponent<SoundsManager>().PlayAudioProgress();
         }
 
-        int tmp = 0;
+        int step = 0;
 
         if(slider.value == 1)
         {
             // Step = value times 100, truncated. Both branches do the same thing.
-            tmp = (int)((slider.value) * slider.numberOfSteps);
+            step = (int)((slider.value) * slider.numberOfSteps);
         }
         else
         {
-            tmp = (int)((slider.value) * slider.numberOfSteps);
+            step = (int)((slider.value) * slider.numberOfSteps);
         }
 
-        SetBuyIn(tmp);
+        SetBuyIn(step);
 
         if (slider.value == 1)
         {

@@ -33,7 +33,7 @@ public class PopupDailyBonus : MonoBehaviour {
     public void SetBonusPopup()
     {
         lastNo = 0;
-        bool flag = false;
+        bool pulseStarted = false;
         for(int i = 0; i < labelDailyBonusList.Length; i++)
         {
             // The reward and record arrays in Config.USER.attendance must be at least as long as
@@ -54,7 +54,7 @@ public class PopupDailyBonus : MonoBehaviour {
                 {
                     // Day 7 claimed: pulse it and stop any later pulse.
                     spriteDailyBonusList[6].GetComponent<TweenScale>().PlayForward();
-                    flag = true;
+                    pulseStarted = true;
                 }
             }
             else
@@ -63,18 +63,18 @@ public class PopupDailyBonus : MonoBehaviour {
                 // day 0, otherwise the last claimed day.
                 if(lastNo == 0)
                 {
-                    if (!flag)
+                    if (!pulseStarted)
                     {
                         spriteDailyBonusList[0].GetComponent<TweenScale>().PlayForward();
-                        flag = true;
+                        pulseStarted = true;
                     }
                 }
                 else
                 {
-                    if (!flag)
+                    if (!pulseStarted)
                     {
                         spriteDailyBonusList[lastNo].GetComponent<TweenScale>().PlayForward();
-                        flag = true;
+                        pulseStarted = true;
                     }
                 }
             }
@@ -112,14 +112,14 @@ public class PopupDailyBonus : MonoBehaviour {
 		PumpJackManager.socket.request(Config.ROUTE_RCV_DAILYMISSION, obj1, (string obj) =>
         {
 			object result = false; // result
-			object message = string.Empty; // count
+			object amount = string.Empty; // count
 			
 			JsonObject dic = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 
 			dic.TryGetValue("result", out result);
-            dic.TryGetValue("amt", out message);
+            dic.TryGetValue("amt", out amount);
             if (result == null) result = false;
-            if (message == null) message = "0";
+            if (amount == null) amount = "0";
 			
             if ((bool)result)
             {
@@ -143,7 +143,7 @@ public class PopupDailyBonus : MonoBehaviour {
             }
 			
 			// Success
-			PopupSuccess.OpenPopup("M", string.Empty, string.Empty, string.Empty, message.ToString(), 0);
+			PopupSuccess.OpenPopup("M", string.Empty, string.Empty, string.Empty, amount.ToString(), 0);
 		});
 	}
     #endregion

@@ -93,14 +93,14 @@ public class PopupDailyMission : MonoBehaviour {
 		PumpJackManager.socket.request(Config.ROUTE_RCV_DAILYMISSION, obj1, (string obj) =>
         {
 			object result = false; // result
-            object message = string.Empty; // count
+            object amount = string.Empty; // count
 			
 			JsonObject dic = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 
 			dic.TryGetValue("result", out result);
-            dic.TryGetValue("amt", out message);
+            dic.TryGetValue("amt", out amount);
             if (result == null) result = false;
-            if (message == null) message = "0";
+            if (amount == null) amount = "0";
 			
             // The mission row is redrawn only on success; the success popup shows in either case.
             if ((bool)result)
@@ -127,7 +127,7 @@ public class PopupDailyMission : MonoBehaviour {
             }
 			
 			// Success
-			PopupSuccess.OpenPopup("M", string.Empty, string.Empty, string.Empty, message.ToString(), 0);
+			PopupSuccess.OpenPopup("M", string.Empty, string.Empty, string.Empty, amount.ToString(), 0);
 		});
 	}
 	#endregion

@@ -189,10 +189,10 @@ public class PopupFriends : MonoBehaviour {
     #region STEP 3: [Event Listener]
     public void OnClickInviteFriends()
     {
-        List<object> message = new List<object>();
-        message.Add("app_non_users");
+        List<object> filters = new List<object>();
+        filters.Add("app_non_users");
         // The invite goes only to Facebook friends who do not use the app yet.
-        FB.AppRequest("PJP", filters: message, data: "Invite the PJ Poker", title: "PJ Poker Invite", callback: null);
+        FB.AppRequest("PJP", filters: filters, data: "Invite the PJ Poker", title: "PJ Poker Invite", callback: null);
     }
 	#endregion
 	#region STEP 4: [Popup Close]

@@ -94,10 +94,10 @@ public class PopupGiftShop : MonoBehaviour
 		// Prices and balance are compared as ulong chip counts, so a balance equal to the price
 		// still allows the purchase.
 		ulong itemPrice = Utils.ConvertChipsStringToUlong(giftItem.price.ToString());
-		ulong upperPrice = Utils.ConvertChipsStringToUlong(userBalance);
+		ulong balance = Utils.ConvertChipsStringToUlong(userBalance);
 
 		// 일반 아이템 가격 체크(초과시 버튼 잠금)
-		if(upperPrice >= itemPrice)
+		if(balance >= itemPrice)
 		{
 			objBtnBuy.GetComponent<UISprite>().color = new Color(1f, 1f, 1f);
 			objBtnBuy.GetComponent<BoxCollider2D>().enabled = true;
@@ -109,7 +109,7 @@ public class PopupGiftShop : MonoBehaviour
 		}
 
 		// 전체 아이템 가격 체크(초과시 버튼 잠금)
-		if(upperPrice >= (itemPrice * (ulong)GameManager.totalUserCnt))
+		if(balance >= (itemPrice * (ulong)GameManager.totalUserCnt))
 		{
 			objBtnBuyForTable.GetComponent<UISprite>().color = new Color(1f, 1f, 1f);
 			objBtnBuyForTable.GetComponent<BoxCollider2D>().enabled = true;
@@ -128,7 +128,7 @@ public class PopupGiftShop : MonoBehaviour
 
 		PumpJackManager.socket.request(Config.ROUTE_GET_GIFTITEM, null, delegate (string obj) {	// 선물아이템 리스트
 			comm.PumpJackManager.CloseLoading();
-			giftItemList = (JsonClass.GiftItem[])EasyJSON.Serializer.Deserialize<JsonClass.GiftItem[]>(obj);
+			giftItemList = EasyJSON.Serializer.Deserialize<JsonClass.GiftItem[]>(obj);
 
 			// The entertainment tab is the default view once the list arrives.
 			OnClickTabEntertainment();
@@ -211,8 +211,8 @@ public class PopupGiftShop : MonoBehaviour
 			PumpJackManager.socket.request(Config.ROUTE_RCV_GIFTITEM, param, delegate (string obj) {
 				// If "chips" is missing, the balance shown stays as it was.
 				object myChip = string.Empty;
-				SimpleJson.JsonObject iteManager = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
-				if(iteManager.TryGetValue("chips", out myChip))
+				SimpleJson.JsonObject reply = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
+				if(reply.TryGetValue("chips", out myChip))
 				{
 				}
 				else
@@ -240,8 +240,8 @@ public class PopupGiftShop : MonoBehaviour
 			
 			PumpJackManager.socket.request(Config.ROUTE_RCV_GIFTITEM, param, delegate (string obj) {
 				object myChip = string.Empty;
-				SimpleJson.JsonObject iteManager = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
-				if(iteManager.TryGetValue("chips", out myChip))
+				SimpleJson.JsonObject reply = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
+				if(reply.TryGetValue("chips", out myChip))
 				{
 				}
 				else

@@ -98,9 +98,9 @@ public class PopupMessages : MonoBehaviour
                 {
                     existGift = true;
 
-                    GameObject objReject = NGUITools.AddChild(gridCollect.gameObject, prefabGiftItem.gameObject);
-                    objReject.GetComponent<PrefabGiftScript>().mailId = messageList[i].mailId;
-                    objReject.GetComponent<PrefabGiftScript>().SetGiftItem(LobbyManager, 
+                    GameObject giftEntry = NGUITools.AddChild(gridCollect.gameObject, prefabGiftItem.gameObject);
+                    giftEntry.GetComponent<PrefabGiftScript>().mailId = messageList[i].mailId;
+                    giftEntry.GetComponent<PrefabGiftScript>().SetGiftItem(LobbyManager, 
                                                                            GetComponent<PopupMessages>(),                                
                                                                            PopupPlayerInfo, 
                                                                            messageList[i]);
@@ -145,9 +145,9 @@ public class PopupMessages : MonoBehaviour
                 {
                     existReq = true;
 
-                    GameObject objReject = NGUITools.AddChild(gridFriendReq.gameObject, prefabFriendReqItem.gameObject);
-                    objReject.GetComponent<PrefabFriendReqScript>().mailId = messageList[i].mailId;
-                    objReject.GetComponent<PrefabFriendReqScript>().SetFriendReqItem(LobbyManager, 
+                    GameObject friendReq = NGUITools.AddChild(gridFriendReq.gameObject, prefabFriendReqItem.gameObject);
+                    friendReq.GetComponent<PrefabFriendReqScript>().mailId = messageList[i].mailId;
+                    friendReq.GetComponent<PrefabFriendReqScript>().SetFriendReqItem(LobbyManager, 
                                                                                      GetComponent<PopupMessages>(),
                                                                                      PopupPlayerInfo,
                                                                                      messageList[i].userInfo.userId,

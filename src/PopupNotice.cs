@@ -47,12 +47,9 @@ public class PopupNotice : MonoBehaviour
                     comm = GetComponent<CommonPopupScript>();
                     comm.OpenPopup();
 
-                    string url = string.Empty;
-
                     // Index i goes into textureNoticeList; notices past its slots are not shown.
                     StartCoroutine(Utils.SetImage(notice[i].img, textureNoticeList[i]));
-                    url = notice[i].url;
-                    urlList.Add(url);
+                    urlList.Add(notice[i].url);
                 }
             }
         });
@@ -127,12 +124,12 @@ public class PopupNotice : MonoBehaviour
         {
             // Stored without zero padding, for example "2024/3/5". Anything that reads this value
             // must build it the same way.
-            string cutOffTIme = DateTime.Now.Year + "/" +
+            string cutOffTime = DateTime.Now.Year + "/" +
                                 DateTime.Now.Month + "/" +
                                 DateTime.Now.Day;
 
-            EncryptPrefs.SetString("NOTICE", cutOffTIme);
-            Config.SETTING.NOTICE_TIME = cutOffTIme;
+            EncryptPrefs.SetString("NOTICE", cutOffTime);
+            Config.SETTING.NOTICE_TIME = cutOffTime;
 
             objCheckBtn.SetActive(true);
         }

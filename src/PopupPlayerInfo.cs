@@ -73,22 +73,22 @@ public class PopupPlayerInfo : MonoBehaviour {
 		// Polls once per frame; the keyboard is cleared only after a non-blank entry, so a blank
 		// entry keeps polling the finished keyboard until the next edit opens a new one.
 		if (keyboard != null && keyboard.done) {
-			string code = keyboard.text.Trim ();
-			if (code != string.Empty) {
-				string resultStr;
+			string trimmedName = keyboard.text.Trim ();
+			if (trimmedName != string.Empty) {
+				string nickName;
 				// Nicknames are cut to 20 characters of the untrimmed text, so a 25-character
 				// entry sends only its first 20 and leading spaces still count.
 				if( keyboard.text.Length >= 20 )
 				{
-					resultStr = keyboard.text.Substring(0,20);
+					nickName = keyboard.text.Substring(0,20);
 				}
 				else
 				{
-					resultStr = keyboard.text.Substring(0,keyboard.text.Length);
+					nickName = keyboard.text.Substring(0,keyboard.text.Length);
 				}
 
 				JsonObject jsonObject_send = new JsonObject ();
-				jsonObject_send.Add ("nickName", resultStr);
+				jsonObject_send.Add ("nickName", nickName);
 
 				bool result = false;
 
@@ -99,7 +99,7 @@ public class PopupPlayerInfo : MonoBehaviour {
 					// the old name shown.
 					if(jsonObject.TryGetValue("result", out result)) {
 						if(result) {
-							labelUserName.text = resultStr;
+							labelUserName.text = nickName;
 						} else {
 							
 						}

@@ -77,15 +77,15 @@ public class PopupPromoCode : MonoBehaviour {
 		PumpJackManager.socket.request (Config.ROUTE_RCV_PROMOCODE, jsonObject_send, delegate(string obj) {
 			JsonObject jsonObject = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 			object result;
-			object elvis;
+			object amount;
 			object errorCode;
 			jsonObject.TryGetValue("result", out result);
 			jsonObject.TryGetValue("errorCode", out errorCode);
-			jsonObject.TryGetValue("amt", out elvis);
+			jsonObject.TryGetValue("amt", out amount);
 			// A missing key gives null here: no result counts as false, no amt as 0.
 			if (result == null) result = false;
 			if (errorCode == null) errorCode = string.Empty;
-			if (elvis == null) elvis = "0";
+			if (amount == null) amount = "0";
 
 			if (isManual) {
 				comm.PumpJackManager.CloseLoading ();
@@ -95,7 +95,7 @@ public class PopupPromoCode : MonoBehaviour {
 					labelOutput.text = Localization.Get ("Translation_12");
 					comm.PumpJackManager.LobbyManager.RefreshLobbyInfo(true, null);
 
-					string chips = elvis.ToString();
+					string chips = amount.ToString();
 
 					// A reward popup opens only for a nonzero amount.
 					if (chips != string.Empty && chips != "0") {
@@ -122,7 +122,7 @@ public class PopupPromoCode : MonoBehaviour {
 					}
 				}
 			}else{
-				string chips = elvis.ToString();
+				string chips = amount.ToString();
 				
 				if (chips != string.Empty && chips != "0") {
 					LobbyManager.PumpJackManager.PopupSuccess.OpenPopup ("C", string.Empty, string.Empty, string.Empty, chips, 0);

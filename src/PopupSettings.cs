@@ -118,37 +118,35 @@ public class PopupSettings : MonoBehaviour {
 
 	void AssignFacebookAccount () {
 		if (FB.IsLoggedIn) {
-			AccessToken aToken = AccessToken.CurrentAccessToken;
-
-			FB.API("/me?fields=first_name,friends", HttpMethod.GET, delegate(IGraphResult _result) {
+			FB.API("/me?fields=first_name,friends", HttpMethod.GET, delegate(IGraphResult graphResult) {
 				// The friends data is read but not used; the link sends only the access token.
-				IDictionary<string, object> dict = (Dictionary<string, object>) _result.ResultDictionary["friends"];
+				IDictionary<string, object> dict = (Dictionary<string, object>) graphResult.ResultDictionary["friends"];
 				JsonObject jo = new JsonObject ();
 				jo.Add ("fbAccessToken", AccessToken.CurrentAccessToken.TokenString);
 
 				PumpJackManager.socket.request (Config.ROUTE_ASSIGN_FB, jo, delegate(string obj) {
-					JsonObject jsonObject_ = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
+					JsonObject assignReply = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 
-					bool result_ = false;
+					bool assigned = false;
 
-					if(jsonObject_.TryGetValue("result", out result_)) {
+					if(assignReply.TryGetValue("result", out assigned)) {
 						
 					}
 
 					// Logs out of the game after the link whatever its result, then reloads from
 					// the loading scene so login runs again.
-					PumpJackManager.socket.request (Config.ROUTE_LOGOUT_GAME, null, delegate(string obj_) {
-						JsonObject jsonObject = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj_);
+					PumpJackManager.socket.request (Config.ROUTE_LOGOUT_GAME, null, delegate(string logoutObj) {
+						JsonObject jsonObject = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(logoutObj);
 
-						bool result__ = false;
+						bool loggedOut = false;
 
-						if(jsonObject.TryGetValue("result", out result__)) {
+						if(jsonObject.TryGetValue("result", out loggedOut)) {
 							
 						}
 
-						if (result_ && result__) {
+						if (assigned && loggedOut) {
 							SceneManager.LoadSceneAsync ("Scene0_Loading");
-						} else if (result__) {
+						} else if (loggedOut) {
 							// If the link failed but the logout worked, the user is replaced from
 							// the link reply and its id and token are saved for the next login.
 							Config.USER = Serializer.Deserialize<JsonClass.UserInfo> (obj);

@@ -46,8 +46,7 @@ public class PopupTournamentResult : MonoBehaviour {
             objGroupMedal.SetActive(true);
 
             // Any other medal name leaves the previous medal sprite in place.
-            string medalName = tournamentResult.medalName;
-            switch (medalName) {
+            switch (tournamentResult.medalName) {
                 case "PUMPJACK_GOLD":
                     spriteMedal.spriteName = "medal_1";
                     break;
@@ -76,8 +75,7 @@ public class PopupTournamentResult : MonoBehaviour {
             objGroupLaurel.SetActive(true);
 
             // Only places 1 to 9 have a laurel sprite; any other grade keeps the old one.
-            int grade = tournamentResult.grade;
-            switch (grade) {
+            switch (tournamentResult.grade) {
                 case 1:
                     spriteGrade.spriteName = "laurel_1st";
                     break;

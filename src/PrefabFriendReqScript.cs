@@ -47,7 +47,7 @@ public class PrefabFriendReqScript : MonoBehaviour {
 		param.Add("rcv", false);
 		// rcv false declines the request; the server reply holds a boolean result.
 		PumpJackManager.socket.request(Config.ROUTE_RCV_MESSAGE, param, (obj) => {
-			object result=(object)false;
+			object result=false;
 			JsonObject dic = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 			// If result is absent it stays false, so a reply without it leaves the row in place.
 			if(dic.TryGetValue("result", out result)){
@@ -70,7 +70,7 @@ public class PrefabFriendReqScript : MonoBehaviour {
 		// rcv true accepts; the reply is handled the same way as Ignore.
 		param.Add("rcv", true);
 		PumpJackManager.socket.request(Config.ROUTE_RCV_MESSAGE, param, (obj) => {
-			object result=(object)false;
+			object result=false;
 			JsonObject dic = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
 			if(dic.TryGetValue("result", out result)){
 			}
