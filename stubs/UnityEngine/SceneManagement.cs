@@ -22,7 +22,7 @@ namespace UnityEngine.SceneManagement
 
         // At the end of the frame: the scene's objects (not DontDestroyOnLoad ones) are destroyed,
         // Engine.SceneBuilder builds the new scene, its objects wake, then the operation is done.
-        public static UnityEngine.AsyncOperation LoadSceneAsync(string sceneName)
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
             Engine.LoadSceneAsync(sceneName, op);
