@@ -7,7 +7,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-// J4-J8 (Facebook, log out, reconnect, pause), J24 (chip store), J31-J34 (settings, language, back key, push).
+// Facebook, log out, reconnect, pause, chip store, settings, language, back key, push.
 public class AccountTests : GameTest
 {
     // The first reply listed for a route in replies.json, to change before SetReplies.
@@ -18,7 +18,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J4_FacebookLoginSendsTheTokenAndOpensTheLobby()
+    public void FacebookLoginSendsTheTokenAndOpensTheLobby()
     {
         LoginWith("OnClickLoginFb");
 
@@ -29,9 +29,9 @@ public class AccountTests : GameTest
         WaitUntil(() => Find<LobbyManager>().labelUserLevel.text == "12");
     }
 
-    // Issue 17: a refused login's message is left uncovered.
+    // A refused login's message is left uncovered.
     [Fact]
-    public void J4_FacebookLoginAnswered401LeavesTheUpgradeMessageUncovered()
+    public void FacebookLoginAnswered401LeavesTheUpgradeMessageUncovered()
     {
         server.SetReplies(Config.ROUTE_LOGIN_FB, "{\"errorCode\":\"401\"}");
         StartGame();
@@ -45,7 +45,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J5_LinkingFacebookToAGuestLogsOutToTheLoadingScene()
+    public void LinkingFacebookToAGuestLogsOutToTheLoadingScene()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickSetting");
@@ -64,7 +64,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J6_LogOutForgetsTheAccountAndReturnsToLoading()
+    public void LogOutForgetsTheAccountAndReturnsToLoading()
     {
         server.SetReplies(Config.ROUTE_GET_MYINFO, Reply(Config.ROUTE_LOGIN_FB).ToJsonString());
         LoginWith("OnClickLoginFb");
@@ -82,7 +82,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J7_DroppedConnectionShowsReconnectThenLogsBackIn()
+    public void DroppedConnectionShowsReconnectThenLogsBackIn()
     {
         LoginAsGuest();
         server.DropConnections();
@@ -94,11 +94,11 @@ public class AccountTests : GameTest
         Assert.False(Popup("PopupLoading[41]").activeSelf);
         Assert.Equal("Scene1_Lobby", Scene);
         // No lobby refresh here: the socket's listeners belong to the loading scene's PumpJackManager,
-        // whose LobbyManager is null (the refresh branch runs after a resume, J8).
+        // whose LobbyManager is null (the refresh branch runs after a resume).
     }
 
     [Fact]
-    public void J7_ReconnectWhoseLoginIsAnswered401ShowsTheUpgradeMessageUncovered()
+    public void ReconnectWhoseLoginIsAnswered401ShowsTheUpgradeMessageUncovered()
     {
         LoginAsGuest();
         server.SetReplies(Config.ROUTE_LOGIN_AUTO, "{\"errorCode\":\"401\"}");
@@ -112,7 +112,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J7_AtTheTableReconnectReloadsTheTableAndAClosedConnectionShowsTranslation10()
+    public void AtTheTableReconnectReloadsTheTableAndAClosedConnectionShowsTranslation10()
     {
         SitAtTable();
         JsonObject user = Reply(Config.ROUTE_LOGIN_AUTO);
@@ -138,7 +138,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J8_PauseDisconnectsAndResumeLogsBackIn()
+    public void PauseDisconnectsAndResumeLogsBackIn()
     {
         LoginAsGuest();
         Run("pause", "wait 0.5");
@@ -155,7 +155,7 @@ public class AccountTests : GameTest
 
     // Also the billing rule: the stand-in answers unpaid; only the test's own call reports a purchase.
     [Fact]
-    public void J24_ChipStoreRowsAndOnlyAReportedPurchaseIsGranted()
+    public void ChipStoreRowsAndOnlyAReportedPurchaseIsGranted()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickGetChips");
@@ -187,7 +187,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J31_SettingsShowTheAccountAndStoreTheToggles()
+    public void SettingsShowTheAccountAndStoreTheToggles()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickSetting");
@@ -211,7 +211,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void J32_ChoosingALanguageStoresIt()
+    public void ChoosingALanguageStoresIt()
     {
         EncryptPrefs.SetInt("LANGUAGE", 3);
         LoginAsGuest();
@@ -229,7 +229,7 @@ public class AccountTests : GameTest
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void J33_BackKeyAsksThenQuitsOrLeavesTheTable(bool atTable)
+    public void BackKeyAsksThenQuitsOrLeavesTheTable(bool atTable)
     {
         if (atTable)
         {
@@ -259,7 +259,7 @@ public class AccountTests : GameTest
     [Theory]
     [InlineData(1)]
     [InlineData(0)]
-    public void J34_PushTokenRegisteredAndSentAtLoginOnlyWhenNotificationIsOn(int notification)
+    public void PushTokenRegisteredAndSentAtLoginOnlyWhenNotificationIsOn(int notification)
     {
         Pushwoosh.Instance.UnregisterForPushNotifications();
         EncryptPrefs.SetInt("NOTIFICATION", notification);

@@ -1,7 +1,7 @@
 using Xunit;
 using static HandsEvaluator;
 
-// The hand-strength label's rules (issue 8): the best hand from what is known, 2 to 7 cards.
+// The hand-strength label's rules: the best hand from what is known, 2 to 7 cards.
 public class HandsEvaluatorTests
 {
     [Theory]

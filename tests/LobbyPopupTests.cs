@@ -3,7 +3,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-// J17-J30: the lobby's popups (players, friends, messages, leaderboards, tournaments, rewards, promo codes).
+// The lobby's popups (players, friends, messages, leaderboards, tournaments, rewards, promo codes).
 public class LobbyPopupTests : GameTest
 {
     public override void Dispose()
@@ -20,7 +20,7 @@ public class LobbyPopupTests : GameTest
     static readonly Color Tinted = new Color(0f, 0.99215686f, 0.99607843f, 1f);
 
     [Fact]
-    public void J17_LikeShowsOneMoreLike()
+    public void LikeShowsOneMoreLike()
     {
         LoginAsGuest();
         PopupPlayerInfo info = Popup("PopupPlayerInfo").GetComponent<PopupPlayerInfo>();
@@ -33,7 +33,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J18_FriendRequestTintsTheButton()
+    public void FriendRequestTintsTheButton()
     {
         LoginAsGuest();
         PopupPlayerInfo info = Popup("PopupPlayerInfo").GetComponent<PopupPlayerInfo>();
@@ -46,7 +46,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J19_FriendsByLocationInPagesOfTwenty()
+    public void FriendsByLocationInPagesOfTwenty()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickFriends", "wait 1");
@@ -78,7 +78,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J20_MessagesCollectAcceptIgnoreAndAll()
+    public void MessagesCollectAcceptIgnoreAndAll()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickMessages", "wait 1");
@@ -120,7 +120,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J21_LeaderboardTabsMedalsPrizesAndCountdowns()
+    public void LeaderboardTabsMedalsPrizesAndCountdowns()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickLeaderboard");
@@ -149,9 +149,9 @@ public class LobbyPopupTests : GameTest
         Assert.Single(Sent(Config.ROUTE_GET_LEADERS));
     }
 
-    // Issue 11, slip 4: no leaders ("{}") opens the daily tab empty instead of throwing.
+    // No leaders ("{}") opens the daily tab empty instead of throwing.
     [Fact]
-    public void J21_NoLeadersOpensAnEmptyLeaderboard()
+    public void NoLeadersOpensAnEmptyLeaderboard()
     {
         server.SetReplies(Config.ROUTE_GET_LEADERS, "{}");
         LoginAsGuest();
@@ -163,7 +163,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J22_ChallengeTournamentShowsRingsPrizesLeadersAndPlaysRound2()
+    public void ChallengeTournamentShowsRingsPrizesLeadersAndPlaysRound2()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickTournament ObjTournament5", "wait 1");
@@ -182,7 +182,7 @@ public class LobbyPopupTests : GameTest
         PopupTournamentLeaderboard full = Find<PopupTournamentLeaderboard>();
         Assert.Equal(9, Rows(full.gridTournamentLeaderboard));
         Assert.Equal("icon_medal_05", Find<PrefabTournamentLeaderboardScript>(4).spriteRankerGrade.spriteName);
-        // Issue 11, slip 2: the sixth row reads 6.
+        // The sixth row reads 6.
         Assert.Equal("6", Find<PrefabTournamentLeaderboardScript>(5).labelNonRankerGrade.text);
         Run("tap PopupTournamentLeaderboard.ClosePopup");
 
@@ -193,7 +193,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J22_Round1BuyInWithMoreRings()
+    public void Round1BuyInWithMoreRings()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickTournament ObjTournament1", "wait 1", "tap PopupTournaments.OnClickSliderPlus");
@@ -213,7 +213,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J23_TournamentWaitingThenResult()
+    public void TournamentWaitingThenResult()
     {
         SitAtTable();
         // The data's first onRoomInfo is SHARK's table for 6; the user list that the join brings seats 4.
@@ -238,7 +238,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J25_DailyBonusShowsSevenDaysThenSuccess()
+    public void DailyBonusShowsSevenDaysThenSuccess()
     {
         // The pulse runs while the popup opens: caught there, before LoginAsGuest's wait.
         StartGame();
@@ -259,7 +259,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J26_DailyMissionsCollectAndTableAlert()
+    public void DailyMissionsCollectAndTableAlert()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickBetSociety", "wait 0.5");
@@ -286,7 +286,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J26_ACollectAnsweredWithoutResultOrAmountLeavesTheMission()
+    public void ACollectAnsweredWithoutResultOrAmountLeavesTheMission()
     {
         server.SetReplies(Config.ROUTE_RCV_DAILYMISSION, "{}");
         LoginAsGuest();
@@ -296,7 +296,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J27_SpinWheelWhenTheTimerEnds()
+    public void SpinWheelWhenTheTimerEnds()
     {
         LoginAsGuest();
         PopupSpin spin = Find<PopupSpin>();
@@ -321,7 +321,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J28_RewardedVideoSendsTheEncryptedKey()
+    public void RewardedVideoSendsTheEncryptedKey()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickAdv");
@@ -338,7 +338,7 @@ public class LobbyPopupTests : GameTest
     }
 
     [Fact]
-    public void J29_VipChartProgressTabsAndFaq()
+    public void VipChartProgressTabsAndFaq()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickVip", "wait 1");
@@ -361,7 +361,7 @@ public class LobbyPopupTests : GameTest
     [InlineData("501", "Translation_14")]
     [InlineData("502", "Translation_15")]
     [InlineData("503", "Translation_16")]
-    public void J30_PromoCodeResult(string errorCode, string message)
+    public void PromoCodeResult(string errorCode, string message)
     {
         if (errorCode != null)
         {
@@ -380,9 +380,9 @@ public class LobbyPopupTests : GameTest
         }
     }
 
-    // Issue 11, slip 5: confirming the untouched prompt sends nothing.
+    // Confirming the untouched prompt sends nothing.
     [Fact]
-    public void J30_ConfirmWithoutACodeSendsNothing()
+    public void ConfirmWithoutACodeSendsNothing()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickSetting", "tap PopupSettings.OnClickPromoCode", "tap PopupPromoCode.OnClickPromoConfirm", "wait 1");
@@ -391,12 +391,12 @@ public class LobbyPopupTests : GameTest
         Assert.True(Find<PopupPromoCode>().objGroupInput.activeSelf);
     }
 
-    // An app link's promoCode is checked once; a link without one (issue 11, slip 7) is ignored, and
+    // An app link's promoCode is checked once; a link without one is ignored, and
     // the next lobby refresh does not throw.
     [Theory]
     [InlineData("https://pj.example/app?promoCode=SPRING", "SPRING")]
     [InlineData("https://pj.example/app?ref=mail", null)]
-    public void J30_AppLinkPromoCode(string url, string code)
+    public void AppLinkPromoCode(string url, string code)
     {
         FB.AppLinkUrl = url;
         LoginAsGuest();

@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J9-J16: the lobby header, broadcasts, notices, play now, stakes and buy-in, joining, profiles.
+// The lobby header, broadcasts, notices, play now, stakes and buy-in, joining, profiles.
 public class LobbyTests : GameTest
 {
     // The first reply listed for a route in replies.json, to change for one test.
@@ -30,7 +30,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J9_LobbyHeaderShowsLevelChipsBadgesVipAndSpinTimer()
+    public void LobbyHeaderShowsLevelChipsBadgesVipAndSpinTimer()
     {
         JsonObject me = Reply(Config.ROUTE_GET_MYINFO);
         me["msgCnt"] = 0;
@@ -61,7 +61,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J10_BroadcastShowsItsMessageThenHides()
+    public void BroadcastShowsItsMessageThenHides()
     {
         LoginAsGuest();
         server.Push(Config.EVT_ON_BROADCAST, "{\"msg\":\"Tables close at noon\",\"time\":2}");
@@ -75,7 +75,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J11_NoticeBannersOpenTheirUrlAndHideForToday()
+    public void NoticeBannersOpenTheirUrlAndHideForToday()
     {
         LoginAsGuest();
         WaitUntil(() => Active<PopupNotice>());
@@ -96,7 +96,7 @@ public class LobbyTests : GameTest
     [InlineData("1", true)]
     [InlineData("31", true)]
     [InlineData("366", true)]
-    public void J11_NoticeOpensUnlessHiddenToday(string stored, bool opens)
+    public void NoticeOpensUnlessHiddenToday(string stored, bool opens)
     {
         if (!stored.Contains('/'))
         {
@@ -113,7 +113,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J12_PlayNowTakesASeat()
+    public void PlayNowTakesASeat()
     {
         SitAtTable();
         Assert.Equal("Scene2_GameTable", Scene);
@@ -123,7 +123,7 @@ public class LobbyTests : GameTest
     [Theory]
     [InlineData("100", "Translation_9")]
     [InlineData("601", "Translation_4")]
-    public void J12_PlayNowErrorCodesShowPopupInfo(string code, string text)
+    public void PlayNowErrorCodesShowPopupInfo(string code, string text)
     {
         server.SetReplies(Config.ROUTE_RCV_PLAYNOW, "{\"errorCode\":\"" + code + "\"}");
         LoginAsGuest();
@@ -141,7 +141,7 @@ public class LobbyTests : GameTest
     [InlineData(true, "{}")]
     [InlineData(false, "{\"result\":false}")]
     [InlineData(false, "{}")]
-    public void J12_J13_ARefusedSeatClosesTheLoadingOverlay(bool playNow, string reply)
+    public void ARefusedSeatClosesTheLoadingOverlay(bool playNow, string reply)
     {
         server.SetReplies(playNow ? Config.ROUTE_RCV_PLAYNOW : Config.ROUTE_RCV_SELECTSTAKE, reply);
         LoginAsGuest();
@@ -161,7 +161,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J13_ChooseStakesAndBuyInTakesASeat()
+    public void ChooseStakesAndBuyInTakesASeat()
     {
         LoginAsGuest();
         OpenStakes();
@@ -195,7 +195,7 @@ public class LobbyTests : GameTest
     [Theory]
     [InlineData("0.3", "0", "$1,000 - $2,000", "$40,000")]
     [InlineData("0.5", "1", "$5,000 - $10,000", "$1,000,000")]
-    public void J13_SliderStepsMapToStakesAndBuyIn(string stakes, string buyIn, string stakesLabel, string buyInLabel)
+    public void SliderStepsMapToStakesAndBuyIn(string stakes, string buyIn, string stakesLabel, string buyInLabel)
     {
         LoginAsGuest();
         OpenStakes();
@@ -207,7 +207,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J14_JoinAFriendsTable()
+    public void JoinAFriendsTable()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickFriends");
@@ -220,7 +220,7 @@ public class LobbyTests : GameTest
     [Theory]
     [InlineData("601", "Translation_4", false)]
     [InlineData("603", "Translation_5", true)]
-    public void J14_JoinErrorsShowPopupInfoThenReloadTheLobby(string code, string text, bool fromProfile)
+    public void JoinErrorsShowPopupInfoThenReloadTheLobby(string code, string text, bool fromProfile)
     {
         server.SetReplies(Config.ROUTE_RCV_JOINROOM, "{\"result\":false,\"errorCode\":\"" + code + "\"}");
         LoginAsGuest();
@@ -246,7 +246,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J15_ProfileShowsNameChipsMedalsLocationAndBestHand()
+    public void ProfileShowsNameChipsMedalsLocationAndBestHand()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickFriends");
@@ -274,7 +274,7 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
-    public void J16_TypedNicknameIsSentAndShown()
+    public void TypedNicknameIsSentAndShown()
     {
         LoginAsGuest();
         Run("tap LobbyManager.OnClickThumbnail");

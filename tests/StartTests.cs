@@ -1,11 +1,11 @@
 using System.Linq;
 using Xunit;
 
-// J1-J8: start, connection and sign-in.
+// Start, connection and sign-in.
 public class StartTests : GameTest
 {
     [Fact]
-    public void J1_StartConnectsAndOffersTapToPlay()
+    public void StartConnectsAndOffersTapToPlay()
     {
         AvoEx.EncryptPrefs.SetInt("SOUND", 0);
         StartGame();
@@ -18,7 +18,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void J1_GateUnderMaintenanceOrUnreachableShowsPopupInfo()
+    public void GateUnderMaintenanceOrUnreachableShowsPopupInfo()
     {
         server.Maintenance = true;
         Scenes.Load("Scene0_Loading");
@@ -34,7 +34,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void J2_TapToPlayWithoutAnAccountOpensLogin()
+    public void TapToPlayWithoutAnAccountOpensLogin()
     {
         StartGame();
         Run("tap LoadingManager.OnClickTapToPlay");
@@ -43,7 +43,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void J2_TapToPlayLogsInWithTheSavedAccount()
+    public void TapToPlayLogsInWithTheSavedAccount()
     {
         AvoEx.EncryptPrefs.SetString("UserId", "u1001");
         AvoEx.EncryptPrefs.SetString("AccessToken", "token");
@@ -56,7 +56,7 @@ public class StartTests : GameTest
     [Theory]
     [InlineData("401")]
     [InlineData("400")]
-    public void J2_LoginErrorCodes(string errorCode)
+    public void LoginErrorCodes(string errorCode)
     {
         AvoEx.EncryptPrefs.SetString("UserId", "u1001");
         AvoEx.EncryptPrefs.SetString("AccessToken", "token");
@@ -79,7 +79,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void J3_GuestLoginSavesTheAccountAndOpensTheLobby()
+    public void GuestLoginSavesTheAccountAndOpensTheLobby()
     {
         LoginAsGuest();
         Assert.Equal(Config.USER.userId, AvoEx.EncryptPrefs.GetString("UserId"));

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J42-J47: chat, tips, gifts and likes, the baccarat mini-game, level up, the frame-rate overlay.
+// Chat, tips, gifts and likes, the baccarat mini-game, level up, the frame-rate overlay.
 public class TableExtrasTests : GameTest
 {
     GameManager table;
@@ -19,7 +19,7 @@ public class TableExtrasTests : GameTest
     PrefabUserScript Seat(int i) => table.UserObjList[i];
 
     [Fact]
-    public void J42_ChatAndEmoticonAreSentAndShowOnTheSendersSeatFor4s()
+    public void ChatAndEmoticonAreSentAndShowOnTheSendersSeatFor4s()
     {
         Seated();
         Run("tap GameManager.OnClickChat", "type " + new string('a', 29) + "bcd", "wait 0.2",
@@ -48,7 +48,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J15_ASeatOpensItsPlayersProfile()
+    public void ASeatOpensItsPlayersProfile()
     {
         Seated();
         Run("tap PrefabUserScript#2.OnClickUserImage");
@@ -59,9 +59,9 @@ public class TableExtrasTests : GameTest
         Assert.False(info.objBtnJoin.activeSelf);
     }
 
-    // Issue 11, slip 3: a quick word goes out with my userId, so the table's echo shows it on my seat.
+    // A quick word goes out with my userId, so the table's echo shows it on my seat.
     [Fact]
-    public void J42_QuickWordIsSentWithMyUserIdAndShowsOnMySeat()
+    public void QuickWordIsSentWithMyUserIdAndShowsOnMySeat()
     {
         Seated();
         Run("tap GameManager.OnClickEmoticon", "tap PopupEmoticon.OnClickChat objWord1");
@@ -73,10 +73,10 @@ public class TableExtrasTests : GameTest
         Assert.NotEmpty(Seat(0).labelChat.text);
     }
 
-    // Issue 11, slip 6: with chat off both words are grey and neither takes a touch; others' chat
+    // With chat off both words are grey and neither takes a touch; others' chat
     // doesn't show, their emoticons still do.
     [Fact]
-    public void J42_WithChatOffTheWordsAreInertAndChatIsHidden()
+    public void WithChatOffTheWordsAreInertAndChatIsHidden()
     {
         AvoEx.EncryptPrefs.SetInt("CHAT", 0);
         Seated();
@@ -95,7 +95,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J43_TipTheDealerPaysAndTheDealerThanksTheSender()
+    public void TipTheDealerPaysAndTheDealerThanksTheSender()
     {
         Seated();
         Run("tap GameManager.OnClickDealer", "tap GameManager.OnClickDealer");
@@ -110,7 +110,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J44_GiftShopSellsWhatTheBalanceAffordsAndTheGiftFliesToTheSeat()
+    public void GiftShopSellsWhatTheBalanceAffordsAndTheGiftFliesToTheSeat()
     {
         Seated();
         Run("tap PrefabUserScript#1.OnClickGift");
@@ -143,7 +143,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J44_BuyForTableSendsToEveryone()
+    public void BuyForTableSendsToEveryone()
     {
         Seated();
         Run("tap PrefabUserScript#1.OnClickGift");
@@ -158,7 +158,7 @@ public class TableExtrasTests : GameTest
     [Theory]
     [InlineData("OnClickBuy")]
     [InlineData("OnClickBuyForTable")]
-    public void J44_AGiftAnsweredWithoutChipsKeepsTheBalance(string buy)
+    public void AGiftAnsweredWithoutChipsKeepsTheBalance(string buy)
     {
         server.SetReplies(Config.ROUTE_RCV_GIFTITEM, "{}");
         Seated();
@@ -170,7 +170,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J44_LikeFliesBetweenSeats()
+    public void LikeFliesBetweenSeats()
     {
         Seated();
         Run("push onLike");
@@ -183,7 +183,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J45_BaccaratDealsScoresAndPaysTheWinner()
+    public void BaccaratDealsScoresAndPaysTheWinner()
     {
         Seated();
         MiniGameManager mini = Find<MiniGameManager>();
@@ -206,10 +206,10 @@ public class TableExtrasTests : GameTest
         WaitUntil(() => mini.labelBalance.text == "$2,302,000" && mini.labelMent.text == "PLACE YOUR BETS");
     }
 
-    // Issue 11, slip 8: a switch from player to banker that fits the balance is taken; a bet
+    // A switch from player to banker that fits the balance is taken; a bet
     // beyond the balance shakes the balance.
     [Fact]
-    public void J45_SwitchingSidesWithinTheBalanceIsTakenTooMuchShakes()
+    public void SwitchingSidesWithinTheBalanceIsTakenTooMuchShakes()
     {
         Seated();
         MiniGameManager mini = Find<MiniGameManager>();
@@ -226,7 +226,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J46_LevelUpShowsPopupSuccess()
+    public void LevelUpShowsPopupSuccess()
     {
         Seated();
         Run("push onLevelUp {\"amt\":\"50000\",\"level\":13,\"vip\":20}");
@@ -237,7 +237,7 @@ public class TableExtrasTests : GameTest
     }
 
     [Fact]
-    public void J47_FramesPerSecondIsMeasuredAndDrawn()
+    public void FramesPerSecondIsMeasuredAndDrawn()
     {
         StartGame();
         Engine.Step(0.05f);

@@ -3,7 +3,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J35-J41: the table, with the hand of replies.json (me Guest1001 at seat 0 and small blind, Alice big
+// The table, with the hand of replies.json (me Guest1001 at seat 0 and small blind, Alice big
 // blind, Bob dealer).
 public class TableTests : GameTest
 {
@@ -36,7 +36,7 @@ public class TableTests : GameTest
     string LastBet() => (string)Sent(Config.ROUTE_RCV_ONBETTING).LastOrDefault()?["cmd"];
 
     [Fact]
-    public void J35_EnteringShowsTheRoomInfoAndTheLogoAndJoins()
+    public void EnteringShowsTheRoomInfoAndTheLogoAndJoins()
     {
         SitAtTable();
         PopupGameInfo info = Find<PopupGameInfo>();
@@ -57,7 +57,7 @@ public class TableTests : GameTest
     // Bars by the ping's reply time: a slow reply is made by holding the frames (real time), so the
     // reply is handled that late.
     [Fact]
-    public void J35_NetworkBarsFollowThePingDelay()
+    public void NetworkBarsFollowThePingDelay()
     {
         SitAtTable();
         GameManager table = Find<GameManager>();
@@ -72,7 +72,7 @@ public class TableTests : GameTest
     }
 
     [Fact]
-    public void J36_AHandFromTheDealToTheShowdownAndTheClear()
+    public void AHandFromTheDealToTheShowdownAndTheClear()
     {
         Deal();
         PrefabUserScript[] seats = game.UserObjList;
@@ -143,9 +143,9 @@ public class TableTests : GameTest
         Assert.True(board.objTableLogoList[0].activeSelf);
     }
 
-    // Issue 11, slip 1: half the turn left shows a half-full bar that keeps running.
+    // Half the turn left shows a half-full bar that keeps running.
     [Fact]
-    public void J36_SeatTimerBarShowsTheShareOfTheTurnLeft()
+    public void SeatTimerBarShowsTheShareOfTheTurnLeft()
     {
         SitAtTable();
         game = Find<GameManager>();
@@ -158,7 +158,7 @@ public class TableTests : GameTest
     }
 
     [Fact]
-    public void J37_CustomRaiseBarSendsTheChosenAmount()
+    public void CustomRaiseBarSendsTheChosenAmount()
     {
         Deal();
         Run("push onStartBet", "push onBetted", "push onStartBet", "wait 0.5", "tap GameManager.OnClickCustomRaise", "wait 1");
@@ -182,7 +182,7 @@ public class TableTests : GameTest
     }
 
     [Fact]
-    public void J38_AReservedCallIsSentOnMyTurnAndARaiseCancelsIt()
+    public void AReservedCallIsSentOnMyTurnAndARaiseCancelsIt()
     {
         Deal();
         Run("push onStartBet", "wait 0.5", "tap GameManager.OnClickReserveCall");
@@ -215,7 +215,7 @@ public class TableTests : GameTest
     [InlineData("Check", true, "check", "C")]
     [InlineData("Check", true, "raised", null)]
     [InlineData("CallAny", true, "check", "C")]
-    public void J38_ReserveButtonsOfferedAndWhatMyTurnSends(string reserve, bool owesNothing, string myTurn, string sent)
+    public void ReserveButtonsOfferedAndWhatMyTurnSends(string reserve, bool owesNothing, string myTurn, string sent)
     {
         Deal();
         int maxCall = owesNothing ? 0 : 2000, myBetted = owesNothing ? 0 : 1000;
@@ -240,7 +240,7 @@ public class TableTests : GameTest
     }
 
     [Fact]
-    public void J39_BlindsUpShowsTheNewBlinds()
+    public void BlindsUpShowsTheNewBlinds()
     {
         SitAtTable();
         Run("push onChangeStake", "wait 1");
@@ -251,7 +251,7 @@ public class TableTests : GameTest
     [InlineData("700", "Translation_1")]
     [InlineData("701", "Translation_2")]
     [InlineData("702", null)]
-    public void J39_KickedShowsWhyAndGoesBackToTheLobby(string code, string reason)
+    public void KickedShowsWhyAndGoesBackToTheLobby(string code, string reason)
     {
         SitAtTable();
         server.Push(Config.EVT_ON_KICK, "{\"errorCode\":\"" + code + "\"}");
@@ -282,7 +282,7 @@ public class TableTests : GameTest
     [Theory]
     [InlineData(true, "Scene1_Lobby")]
     [InlineData(false, "Scene2_GameTable")]
-    public void J40_LeavingTheTableGoesBackToTheLobby(bool result, string scene)
+    public void LeavingTheTableGoesBackToTheLobby(bool result, string scene)
     {
         SitAtTable();
         server.SetReplies(Config.ROUTE_RCV_LEAVEROOM, "{\"result\":" + (result ? "true" : "false") + "}");
@@ -292,7 +292,7 @@ public class TableTests : GameTest
     }
 
     [Fact]
-    public void J41_SidePanelsSlideAndTheLogListsChatsAndHands()
+    public void SidePanelsSlideAndTheLogListsChatsAndHands()
     {
         SitAtTable();
         PopupSidePopup side = Find<PopupSidePopup>();
