@@ -212,10 +212,7 @@ public class PopupGiftShop : MonoBehaviour
 				// If "chips" is missing, the balance shown stays as it was.
 				object myChip = string.Empty;
 				SimpleJson.JsonObject reply = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
-				if(reply.TryGetValue("chips", out myChip))
-				{
-				}
-				else
+				if(!reply.TryGetValue("chips", out myChip))
 				{
 					myChip = GameManager.myBalance;
 				}
@@ -241,10 +238,7 @@ public class PopupGiftShop : MonoBehaviour
 			PumpJackManager.socket.request(Config.ROUTE_RCV_GIFTITEM, param, delegate (string obj) {
 				object myChip = string.Empty;
 				SimpleJson.JsonObject reply = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(obj);
-				if(reply.TryGetValue("chips", out myChip))
-				{
-				}
-				else
+				if(!reply.TryGetValue("chips", out myChip))
 				{
 					myChip = GameManager.myBalance;
 				}
